@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[System.Serializable]
+public class RetryPianoGameManager : MonoBehaviour {
+
+	public Button yesButton, noButton;
+	public GameObject yesGO, noGO;
+	public AudioClip selectFX;
+
+	private AudioSource music;
+	private Canvas canvas;
+	private KimchiUserInput userInput;
+	private AsyncOperation async;
+
+	public virtual void Start () {
+		this.canvas = (Canvas) this.GetComponent(typeof(Canvas));
+	}
+
+	public virtual void SetSelectedYesButton() {
+	}
+
+	public virtual void Yes () {
+		noButton.interactable = false;
+		yesButton.interactable = false;
+		GameManager.gameManager.StartCoroutine(GameManager.gameManager.RestartLevel());
+	}
+
+	public virtual void No () {
+		noButton.interactable = false;
+		yesButton.interactable = false;
+		GameManager.gameManager.StartCoroutine(GameManager.gameManager.LoadLevel(7));
+	}
+
+	public virtual void PlayFx() {
+		((AudioSource) this.GetComponent(typeof(AudioSource))).PlayOneShot(this.selectFX);
+	}
+
+	public virtual void Main () {}
+}

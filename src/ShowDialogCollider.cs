@@ -1,0 +1,12 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ShowDialogCollider : MonoBehaviour{
+
+	public NPCDialogManager npcDialogManager;
+	
+	public virtual void  ShowDialog (){
+	}
+
+	public virtual void Main (){}
+}
