@@ -1,0 +1,7 @@
+/// <summary>
+/// Wrong piano keys counted in the current piano game.
+/// </summary>
+public class PianoErrors {
+
+	public static int errors = 0;
+}
