@@ -302,9 +302,9 @@ public class GameManager : MonoBehaviour
 		hudCanvas.GetComponent<Animator>().SetTrigger ("FadeOut");
 		yield return new WaitForSeconds (3);
 
-		GameObject footprints = GameObject.Find("footprints");
+		Transform footprints = hudCanvas.transform.Find ("footprints");
 		if (footprints)
-			footprints.SetActive(true);
+			footprints.gameObject.SetActive(true);
 
 		// Restart current level with asyncronous level loading.
 		async = Application.LoadLevelAsync(Application.loadedLevel);

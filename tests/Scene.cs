@@ -40,6 +40,17 @@ static class Scene
 
 	public static GameManager Manager() { return Add<GameManager>("GameManager"); }
 
+	/// <summary>The HUD canvas that GameManager fades, with its hidden footprints.</summary>
+	public static Canvas Hud()
+	{
+		var hud = Add<Canvas>("HUDCanvas");
+		hud.gameObject.AddComponent<Animator>();
+		Child<Transform>(hud, "footprints").gameObject.SetActive(false);
+		return hud;
+	}
+
+	public static Button Button(string name) { return Add<Button>(name); }
+
 	/// <summary>A static box collider on a layer with a tag, such as the ground under the cat.</summary>
 	public static BoxCollider2D Box(string name, string tag, int layer, float x, float y, float w, float h, bool trigger = false)
 	{
@@ -60,8 +71,7 @@ static class Scene
 		Ground();
 		Add<AudioSource>("BackgroundMusic").gameObject.AddComponent<BackgroundMusic>();
 		foreach (var name in new[] { "boxBlockedCollider", "ClimbCollider", "hideZoneCollider" }) Add<Transform>(name);
-		var hud = Add<Canvas>("HUDCanvas");
-		hud.gameObject.AddComponent<Animator>();
+		var hud = Hud();
 		var gameOver = Add<Canvas>("GameOverCanvas");
 		gameOver.enabled = false;
 		gameOver.gameObject.AddComponent<Animator>();
