@@ -1431,6 +1431,7 @@ public class KimchiControl : MonoBehaviour
 			rightHidePoint = other.transform.Find("rightHidePoint").position;
 			
 			bushAnimator = other.gameObject.GetComponent(typeof(Animator)) as Animator; 
+			hideZone = true;
 		}
 		
 		if(other.gameObject.tag == "ClimbJump"){
@@ -1447,9 +1448,11 @@ public class KimchiControl : MonoBehaviour
 	
 	public void OnTriggerExit2D (Collider2D other){
 		
-		if(other.gameObject.tag == "Hideable")
+		if(other.gameObject.tag == "Hideable"){
 			
 			anim.SetBool("Climb",false);
+			hideZone = false;
+		}
 		
 		if(other.gameObject.tag == "ClimbJump"){
 			

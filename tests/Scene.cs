@@ -97,7 +97,7 @@ static class Scene
 		cat.slopeCheck = Child<Transform>(cat, "slopeCheck", 0, -1.5f);
 		cat.dragCheck = Child<Transform>(cat, "dragCheck", 0.9f, 0);
 		cat.slashCheck = Child<Transform>(cat, "slashCheck", 0.6f, 0);
-		cat.whatIsGround = (1 << 8) | (1 << 11);
+		cat.whatIsGround = 1 << 8;
 		cat.whatIsCable = 1 << 9;
 		cat.whatIsSlope = 1 << 10;
 		cat.whatIsEnemy = 1 << 12;
