@@ -77,8 +77,7 @@ public class DogAI : MonoBehaviour
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
 			RaycastHit2D hit = Physics2D.Linecast (transform.position, lineOfSight.position, layerMask);
 			float h = player.transform.position.x - transform.position.x;
-			// Speed grows with distance and has no cap: a player 3 units away gives 15.
-			v = new Vector2 (h * (chaseVel), GetComponent<Rigidbody2D>().velocity.y);
+			v = new Vector2 (Mathf.Sign (h) * chaseVel, GetComponent<Rigidbody2D>().velocity.y);
 			float d = v.x;
 			
 			Vector2 x = GetComponent<Rigidbody2D>().velocity;
