@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 
 [System.Serializable]
 public class RetryPianoGameManager : MonoBehaviour {
@@ -18,6 +19,7 @@ public class RetryPianoGameManager : MonoBehaviour {
 	}
 
 	public virtual void SetSelectedYesButton() {
+		EventSystem.current.SetSelectedGameObject(this.yesGO);
 	}
 
 	public virtual void Yes () {

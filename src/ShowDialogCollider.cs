@@ -6,6 +6,7 @@ public class ShowDialogCollider : MonoBehaviour{
 	public NPCDialogManager npcDialogManager;
 	
 	public virtual void  ShowDialog (){
+		npcDialogManager.ShowDialog();
 	}
 
 	public virtual void Main (){}

@@ -5,21 +5,13 @@ using Xunit;
 
 public class CatTests
 {
-	/// <summary>Loads a scene with the cat on ground at x (scene 1 keeps the cat where it is put; 4 to 8 are levels).</summary>
-	static KimchiControl Cat(Action<KimchiControl> more = null, float x = 0, float y = 0.54f, int scene = 1)
-	{
-		KimchiControl cat = null;
-		Scene.Load(scene, () => { cat = Scene.Cat(x, y); more?.Invoke(cat); });
-		return cat;
-	}
-
 	static Rigidbody2D Body(Component c) { return c.GetComponent<Rigidbody2D>(); }
 	static KimchiHealth Health(Component c) { return c.GetComponent<KimchiHealth>(); }
 
 	[Fact]
 	public void RunsUpToMaxSpeedTurnsTowardTheInputAndStops()
 	{
-		var cat = Cat();
+		var cat = Scene.WithCat();
 		Scene.Anim(cat).Play("Base Layer.Locomotion");
 		Host.Axis("Horizontal", 1);
 		Host.Step(40);
@@ -37,7 +29,7 @@ public class CatTests
 	[Fact]
 	public void JumpLeavesTheGroundWithItsSoundAndLandsWithMirroredDust()
 	{
-		var cat = Cat();
+		var cat = Scene.WithCat();
 		cat.Flip();
 		Host.Press("Jump");
 		Host.Step(3);
@@ -58,7 +50,7 @@ public class CatTests
 	[Fact]
 	public void DownWithJumpIsTheHighJumpAndDownAloneTheImpulse()
 	{
-		var cat = Cat();
+		var cat = Scene.WithCat();
 		Host.Press("Down");
 		Host.Step(2);
 		Assert.True(Scene.Anim(cat).GetBool("Impulse"));
@@ -72,7 +64,7 @@ public class CatTests
 	[Fact]
 	public void FallingIsCappedAtTerminalVelocity()
 	{
-		var cat = Cat(y: 200);
+		var cat = Scene.WithCat(y: 200);
 		cat.linearDragOnAir = 0;
 		Host.Seconds(3);
 		Assert.InRange(Body(cat).velocity.y, -18.5f, -17.9f);
@@ -80,7 +72,7 @@ public class CatTests
 
 	static KimchiControl BushCat(float leftPointX)
 	{
-		return Cat(c =>
+		return Scene.WithCat(c =>
 		{
 			var bush = Scene.Box("Bush", "Hideable", 0, 0, 0.5f, 6, 1, true);
 			bush.gameObject.AddComponent<Animator>();
@@ -140,7 +132,7 @@ public class CatTests
 	[Fact]
 	public void ClimbSnapsJumpsHangsAndMovesWithTheInput()
 	{
-		var cat = Cat(c => Scene.Child<Transform>(Scene.Box("Creeper", "ClimbJump", 0, 0, 1.5f, 2, 3, true), "creeperPos", 0.4f, 0));
+		var cat = Scene.WithCat(c => Scene.Child<Transform>(Scene.Box("Creeper", "ClimbJump", 0, 0, 1.5f, 2, 3, true), "creeperPos", 0.4f, 0));
 		var climbCollider = cat.climbCollider;
 		Assert.False(climbCollider.activeSelf);
 		Host.Press("Up");
@@ -166,7 +158,7 @@ public class CatTests
 
 	static KimchiControl CatBeforeABox()
 	{
-		return Cat(c =>
+		return Scene.WithCat(c =>
 		{
 			var box = Scene.Box("Carton", "Untagged", 11, 1.2f, 0.5f, 1, 1);
 			box.gameObject.AddComponent<Rigidbody2D>();
@@ -215,7 +207,7 @@ public class CatTests
 	[Fact]
 	public void AttackSlashesOnGroundAndNearTheTopOfAHighJump()
 	{
-		var cat = Cat();
+		var cat = Scene.WithCat();
 		Scene.Anim(cat).Play("Base Layer.Locomotion");
 		Host.Press("Attack");
 		Host.Step(2);
@@ -228,7 +220,7 @@ public class CatTests
 
 	static KimchiControl Boxable(bool picked, bool inLevel, float y = 0.54f)
 	{
-		var cat = Cat(y: y);
+		var cat = Scene.WithCat(y: y);
 		GameManager.gameManager.boxPicked = picked;
 		GameManager.gameManager.boxedInLevel = inLevel;
 		Host.Step();
@@ -268,7 +260,7 @@ public class CatTests
 	[Fact]
 	public void OnACableTheCatSlowsAndSwapsToItsCircleCollider()
 	{
-		var cat = Cat(c => Scene.Box("Cable", "Untagged", 9, 0, 0, 2, 0.2f, true));
+		var cat = Scene.WithCat(c => Scene.Box("Cable", "Untagged", 9, 0, 0, 2, 0.2f, true));
 		Scene.Anim(cat).Play("Base Layer.Locomotion");
 		Host.Axis("Horizontal", 1);
 		Host.Step();
@@ -280,7 +272,7 @@ public class CatTests
 	[Fact]
 	public void DescendingASlopeSlidesAlongItsNormal()
 	{
-		var cat = Cat(c =>
+		var cat = Scene.WithCat(c =>
 		{
 			var slope = Scene.Add<PolygonCollider2D>("Slope");
 			slope.points = new[] { new Vector2(-3, 2.3f), new Vector2(3, 1.3f), new Vector2(-3, 1.3f) };
@@ -298,7 +290,7 @@ public class CatTests
 	[Fact]
 	public void FreeFallSlowsTimeLowersTheMusicAndCostsOneLife()
 	{
-		var cat = Cat(y: 50);
+		var cat = Scene.WithCat(y: 50);
 		var music = GameObject.Find("BackgroundMusic");
 		Scene.Anim(cat).Play("Base Layer.FreeFall");
 		Host.Step();
@@ -320,7 +312,7 @@ public class CatTests
 	[Fact]
 	public void InALevelTheCatStartsAtItsCheckpointAndTheHudFadesIn()
 	{
-		var cat = Cat(c => { var m = GameObject.Find("GameManager").GetComponent<GameManager>(); m.currentCheckpointPosXL2 = 40; m.currentCheckpointPosYL2 = 2; }, scene: 5);
+		var cat = Scene.WithCat(c => { var m = GameObject.Find("GameManager").GetComponent<GameManager>(); m.currentCheckpointPosXL2 = 40; m.currentCheckpointPosYL2 = 2; }, scene: 5);
 		Assert.Equal(40, cat.transform.position.x);
 		Assert.InRange(cat.transform.position.y, 1.9f, 2);
 		Assert.True(GameObject.Find("HUDCanvas").GetComponent<Animator>().GetBool("FadeIn"));
@@ -329,7 +321,7 @@ public class CatTests
 	[Fact]
 	public void TouchingAnEnemyCostsALifeKnocksBackAndFlashes()
 	{
-		var cat = Cat();
+		var cat = Scene.WithCat();
 		var health = Health(cat);
 		Host.Seconds(2);
 		Scene.Box("Rat", "Rat", 12, 0.9f, 0.5f, 1, 1);
@@ -348,7 +340,7 @@ public class CatTests
 	[Fact]
 	public void DamageWaitsForItsPeriodElectrifiesAndTheLastLifeDies()
 	{
-		var cat = Cat();
+		var cat = Scene.WithCat();
 		var health = Health(cat);
 		health.hurtForce = 0;
 		Host.Seconds(2);
@@ -376,7 +368,7 @@ public class CatTests
 	[Fact]
 	public void AHoleCostsALifeAndRestartsTheLevelWithTheMusicVolume()
 	{
-		var cat = Cat();
+		var cat = Scene.WithCat();
 		GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume = 0.5f;
 		Scene.Box("Hole", "Hole", 0, 0, 0, 1, 0.2f);
 		Host.Step();
@@ -392,7 +384,7 @@ public class CatTests
 	[Fact]
 	public void AHoleAtTheLastLifeIsDeath()
 	{
-		var cat = Cat(c => { GameObject.Find("GameManager").GetComponent<GameManager>().lives = 1; Scene.Box("Hole", "Hole", 0, 0, 0, 1, 0.2f); });
+		var cat = Scene.WithCat(c => { GameObject.Find("GameManager").GetComponent<GameManager>().lives = 1; Scene.Box("Hole", "Hole", 0, 0, 0, 1, 0.2f); });
 		Assert.True(Health(cat).isDead);
 		Host.Seconds(3.1f);
 		Assert.True(Health(cat).gameOverCanvas.enabled);
@@ -401,7 +393,7 @@ public class CatTests
 	[Fact]
 	public void PoopAndPotBreakOnTheCatAndCostALife()
 	{
-		var cat = Cat();
+		var cat = Scene.WithCat();
 		Host.Seconds(2);
 		Scene.Box("Poop", "Poop", 0, 0, 1.2f, 0.3f, 0.3f);
 		Host.Step();
@@ -409,7 +401,7 @@ public class CatTests
 		Assert.Null(GameObject.Find("Poop"));
 		Assert.NotNull(GameObject.Find("poopSplash(Clone)"));
 
-		cat = Cat();
+		cat = Scene.WithCat();
 		Host.Seconds(2);
 		Scene.Box("Pot", "Pot", 0, 0, 1.2f, 0.3f, 0.3f);
 		Host.Step();
@@ -417,7 +409,7 @@ public class CatTests
 		Assert.Null(GameObject.Find("Pot"));
 		Assert.NotNull(GameObject.Find("potCrash(Clone)"));
 
-		Cat();
+		Scene.WithCat();
 		Host.Seconds(2);
 		Scene.Box("Dove", "DoveFly", 0, 0, 1.2f, 0.3f, 0.3f, true);
 		Host.Step(2);
@@ -427,7 +419,7 @@ public class CatTests
 	[Fact]
 	public void BoxedTheCatIgnoresPoopPotDoveWaterAndLasers()
 	{
-		var cat = Cat(c => Scene.Anim(c).Play("Base Layer.Boxed"));
+		var cat = Scene.WithCat(c => Scene.Anim(c).Play("Base Layer.Boxed"));
 		Host.Seconds(2);
 		Scene.Box("Poop", "Poop", 0, -0.3f, 1.2f, 0.3f, 0.3f);
 		Scene.Box("Pot", "Pot", 0, 0.3f, 1.2f, 0.3f, 0.3f);
@@ -442,7 +434,7 @@ public class CatTests
 	[Fact]
 	public void WaterInFreeFallCostsNothing()
 	{
-		var cat = Cat(y: 100);
+		var cat = Scene.WithCat(y: 100);
 		Host.Seconds(2.1f);
 		Scene.Anim(cat).Play("Base Layer.FreeFall");
 		Scene.Box("Water", "WaterStream", 0, 0, cat.transform.position.y, 2, 10, true);
@@ -464,7 +456,7 @@ public class CatTests
 	public void ALaserSeesTheCatTakesALifeAndRestartsAfterTwoSeconds()
 	{
 		PolygonCollider2D beam = null;
-		var cat = Cat(c => beam = Laser(0));
+		var cat = Scene.WithCat(c => beam = Laser(0));
 		Assert.False(beam.enabled);
 		Assert.False(GameObject.Find("SurveillanceCamera").GetComponent<Animator>().enabled);
 		Assert.False(cat.GetComponent<KimchiUserInput>().enabled);
@@ -481,7 +473,7 @@ public class CatTests
 	[Fact]
 	public void SeenAtTheLastLifeIsGameOverAtOnce()
 	{
-		var cat = Cat(c => { GameObject.Find("GameManager").GetComponent<GameManager>().lives = 1; Scene.Box("Focus", "Focus", 0, 0, 0.5f, 0.3f, 0.3f, true); });
+		var cat = Scene.WithCat(c => { GameObject.Find("GameManager").GetComponent<GameManager>().lives = 1; Scene.Box("Focus", "Focus", 0, 0, 0.5f, 0.3f, 0.3f, true); });
 		Host.Seconds(2.1f);
 		Assert.True(Health(cat).isDead);
 		Assert.True(Health(cat).gameOverCanvas.enabled);
@@ -490,7 +482,7 @@ public class CatTests
 	[Fact]
 	public void OtherDeathsRespawnGhostAndKinematicControl()
 	{
-		var cat = Cat();
+		var cat = Scene.WithCat();
 		var health = Health(cat);
 		health.gosht = Host.Prefab("ghost");
 		health.InstantiateGosht();
@@ -506,7 +498,7 @@ public class CatTests
 		health.InstantiateGosht();
 		Assert.NotNull(GameObject.Find("ghost(Clone)"));
 
-		cat = Cat();
+		cat = Scene.WithCat();
 		Scene.Anim(cat).Play("Climb.ClimbHang");
 		Host.Step();
 		GameManager.gameManager.lives = 1;
@@ -516,7 +508,7 @@ public class CatTests
 		Host.Seconds(2.1f);
 		Assert.True(Health(cat).gameOverCanvas.enabled);
 
-		cat = Cat();
+		cat = Scene.WithCat();
 		GameManager.gameManager.lives = 3;
 		Health(cat).Respawn();
 		Host.Step(2);

@@ -31,12 +31,6 @@ public class EnemyTests
 	static Animator Anim(Component c) { return c.GetComponent<Animator>(); }
 	static Rigidbody2D Body(Component c) { return c.GetComponent<Rigidbody2D>(); }
 
-	static void StepUntil(Func<bool> done)
-	{
-		for (int i = 0; i < 500 && !done(); i++) Host.Step();
-		Assert.True(done());
-	}
-
 	[Fact]
 	public void DobermanPatrolsSeesChasesCatchesAndBarksAtTheCat()
 	{
@@ -44,13 +38,13 @@ public class EnemyTests
 		Assert.False(dog.facingRight);
 		Assert.Equal(-1.3f, Body(dog).velocity.x, 3);
 		Assert.False(cat.persecuted);
-		StepUntil(() => Anim(dog).GetBool("Run"));
+		Scene.StepUntil(() => Anim(dog).GetBool("Run"));
 
 		Anim(dog).Play("Base Layer.DobermanRun");
 		Host.Step();
 		Assert.Equal(-5, Body(dog).velocity.x, 3);
 		Assert.True(cat.persecuted);
-		StepUntil(() => Anim(dog).GetBool("Bark"));
+		Scene.StepUntil(() => Anim(dog).GetBool("Bark"));
 		Assert.Equal(6, GameManager.gameManager.lives);
 
 		Anim(dog).Play("Base Layer.DobermanBark");
@@ -204,7 +198,7 @@ public class EnemyTests
 		Assert.True(cat.persecuted);
 		dog.Hurt();
 		Assert.False(dog.facingRight);
-		StepUntil(() => Anim(dog).GetBool("Bark"));
+		Scene.StepUntil(() => Anim(dog).GetBool("Bark"));
 		Anim(dog).Play("Base Layer.DobermanBark");
 		Host.Step();
 		Assert.False(cat.GetComponent<KimchiUserInput>().enabled);
@@ -238,7 +232,7 @@ public class EnemyTests
 		Host.Seconds(0.2f);
 		Assert.True(Body(dove).velocity.x > 1);
 		Assert.Equal(8, Body(dove).drag);
-		StepUntil(() => dove.currentWayPoint == 1);
+		Scene.StepUntil(() => dove.currentWayPoint == 1);
 		Assert.False(dove.facingRight);
 		Host.Step();
 		Assert.True(Body(dove).velocity.x < -1);
@@ -263,12 +257,12 @@ public class EnemyTests
 		Assert.Equal(8, Body(frog).drag);
 		Host.Seconds(1.9f);
 		Assert.Equal(0, Body(frog).velocity.x);
-		StepUntil(() => Body(frog).velocity.y > 1);
+		Scene.StepUntil(() => Body(frog).velocity.y > 1);
 		Assert.True(Body(frog).velocity.x > 0);
 		Host.Step(2);
 		Assert.Equal(1, Body(frog).drag);
 		Assert.Equal(0, frog.currentWayPoint);
-		StepUntil(() => frog.currentWayPoint == 1);
+		Scene.StepUntil(() => frog.currentWayPoint == 1);
 		Assert.True(frog.transform.position.x > 4);
 	}
 
@@ -358,7 +352,7 @@ public class EnemyTests
 		Host.Step(2);
 		crow.waypoints[1].position = new Vector3(-10, 0.6f);
 		crow.transform.position = new Vector3(1.5f, 0.6f);
-		StepUntil(() => Anim(crow).GetBool("ToIdle"));
+		Scene.StepUntil(() => Anim(crow).GetBool("ToIdle"));
 		Assert.Equal(Vector2.zero, Body(crow).velocity);
 		Assert.Equal(21, crow.gameObject.layer);
 		Anim(crow).Play("Base Layer.CrowBackToIdle");
@@ -385,10 +379,10 @@ public class EnemyTests
 		Host.Step();
 		Assert.Equal(14, Body(crow).velocity.magnitude, 3);
 		Assert.True(Body(crow).velocity.x < 0);
-		StepUntil(() => Anim(crow).GetBool("StartLeftToRightFly"));
+		Scene.StepUntil(() => Anim(crow).GetBool("StartLeftToRightFly"));
 		Assert.Equal(-1, crow.transform.localScale.x);
 		Anim(crow).Play("Base Layer.CrowLeftToRightFly");
-		StepUntil(() => Anim(crow).GetBool("ToIdle"));
+		Scene.StepUntil(() => Anim(crow).GetBool("ToIdle"));
 		Assert.Equal(1.176514f, crow.GetComponent<BoxCollider2D>().size.x);
 		Assert.Equal(1, crow.transform.localScale.x);
 	}

@@ -120,5 +120,19 @@ static class Scene
 		return cat;
 	}
 
+	/// <summary>Loads a scene with the cat on ground at x and whatever more adds (scene 1 keeps the cat where it is put; 4 to 8 are levels).</summary>
+	public static KimchiControl WithCat(Action<KimchiControl> more = null, float x = 0, float y = 0.54f, int scene = 1)
+	{
+		KimchiControl cat = null;
+		Load(scene, () => { cat = Cat(x, y); more?.Invoke(cat); });
+		return cat;
+	}
+
+	public static void StepUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++) Host.Step();
+		Assert.True(done());
+	}
+
 	public static Animator Anim(Component c) { return c.GetComponent<Animator>(); }
 }
