@@ -278,4 +278,229 @@ public class LevelTests
 		Host.Seconds(0.5f);
 		Assert.Equal("bye", dialog.typer.textComp.text);
 	}
+
+	static KeyManager Piano(int scene, out PianoErrorManager errors, out RetryPianoGameManager retry)
+	{
+		KeyManager key = null;
+		PianoErrorManager manager = null;
+		RetryPianoGameManager answer = null;
+		PianoErrors.errors = 5;
+		Scene.Load(scene, () =>
+		{
+			Scene.Manager();
+			Scene.Hud();
+			Scene.Add<EventSystem>("EventSystem");
+			answer = Scene.Add<RetryPianoGameManager>("RetryCanvas");
+			answer.gameObject.AddComponent<Canvas>().enabled = false;
+			answer.yesButton = Scene.Button("Yes");
+			answer.noButton = Scene.Button("No");
+			answer.yesGO = answer.yesButton.gameObject;
+			manager = Scene.Add<Text>("Errors").gameObject.AddComponent<PianoErrorManager>();
+			manager.retryCanvas = answer.GetComponent<Canvas>();
+			key = Trigger<KeyManager>("KeyA", 0);
+			key.buttonNum = 1;
+			key.rightEffect = Host.Prefab("Right");
+			key.errorEffect = Host.Prefab("Error");
+			key.pianoErrorManager = manager;
+			Scene.Box("Note", "Note", 0, 0, 0.5f, 0.5f, 0.5f, true).gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
+		});
+		errors = manager;
+		retry = answer;
+		return key;
+	}
+
+	static void PressKey(string key)
+	{
+		Host.Press(key);
+		Host.Step();
+		Host.Release(key);
+	}
+
+	[Fact]
+	public void PianoKeysScoreNotesCountMissesAndOfferARetryAtEight()
+	{
+		var key = Piano(7, out var errors, out var retry);
+		Assert.Equal("0", errors.GetComponent<Text>().text);
+		Assert.True(key.overlap);
+		PressKey("s");
+		Assert.NotNull(GameObject.Find("Note"));
+		PressKey("a");
+		Assert.Null(GameObject.Find("Note"));
+		Assert.NotNull(GameObject.Find("Right(Clone)"));
+		Assert.Equal(0, PianoErrors.errors);
+
+		PressKey("a");
+		Assert.NotNull(GameObject.Find("Error(Clone)"));
+		Assert.Equal("1", errors.GetComponent<Text>().text);
+		for (int i = 0; i < 8; i++) PressKey("a");
+		Assert.Equal(8, PianoErrors.errors);
+		Assert.Equal("8", errors.GetComponent<Text>().text);
+		Assert.True(retry.GetComponent<Canvas>().enabled);
+
+		retry.SetSelectedYesButton();
+		Assert.Same(retry.yesGO, EventSystem.current.currentSelectedGameObject);
+		retry.Yes();
+		Assert.False(retry.yesButton.interactable || retry.noButton.interactable);
+		Host.Seconds(3.1f);
+		Assert.True(key == null);
+		Assert.Equal(7, Application.loadedLevel);
+		Assert.Equal(0, PianoErrors.errors);
+	}
+
+	[Fact]
+	public void NoLeavesThePianoForSceneSeven()
+	{
+		Piano(6, out _, out var retry);
+		retry.No();
+		Host.Seconds(3.1f);
+		Assert.Equal(7, Application.loadedLevel);
+	}
+
+	[Fact]
+	public void PadPromptsShowOnlyForTheExactPadInTheFirstSlot()
+	{
+		ShowControllerButton prompt = null;
+		ShowControllerPiano piano = null;
+		Scene.Load(1, () =>
+		{
+			prompt = Scene.Add<ShowControllerButton>("Prompt");
+			prompt.key = new GameObject("Key");
+			prompt.pad = new GameObject("Pad");
+			piano = Scene.Add<ShowControllerPiano>("PianoPrompt");
+			piano.keyA = new GameObject("KeyA"); piano.keyS = new GameObject("KeyS"); piano.keyD = new GameObject("KeyD"); piano.keyF = new GameObject("KeyF");
+			piano.padA = new GameObject("PadA"); piano.padB = new GameObject("PadB"); piano.padX = new GameObject("PadX"); piano.padY = new GameObject("PadY");
+		});
+		Assert.True(prompt.key.activeSelf && piano.keyF.activeSelf);
+		Assert.False(prompt.pad.activeSelf || piano.padY.activeSelf);
+
+		Host.Joysticks("XBOX 360 For Windows (Controller)");
+		Host.Step();
+		Assert.True(prompt.pad.activeSelf && piano.padA.activeSelf && piano.padX.activeSelf);
+		Assert.False(prompt.key.activeSelf || piano.keyA.activeSelf);
+
+		Host.Joysticks("Other pad", "XBOX 360 For Windows (Controller)");
+		Host.Step();
+		Assert.True(prompt.key.activeSelf && piano.keyD.activeSelf);
+		Assert.False(prompt.pad.activeSelf || piano.padB.activeSelf);
+	}
+
+	[Fact]
+	public void FishbonesRememberWhatJumpCollectedAcrossReloads()
+	{
+		Scene.Load(9, () =>
+		{
+			Scene.Manager();
+			Scene.Add<FishboneTest>("Fishbone5").id = 5;
+			Scene.Add<FishboneTest>("Fishbone2000").id = 2000;
+		});
+		Assert.False(GameManager.gameManager.fishboneState[2000]);
+		Assert.NotNull(GameObject.Find("Fishbone5"));
+		Host.Press("Jump");
+		Host.Step();
+		Assert.True(GameManager.gameManager.fishboneState[5]);
+		GameObject.Find("Fishbone5").GetComponent<FishboneTest>().ReloadLevel();
+		Host.Step(2);
+		Assert.Equal("FishboneTest", Application.loadedLevelName);
+		Assert.Null(GameObject.Find("Fishbone5"));
+		Assert.Null(GameObject.Find("Fishbone2000"));
+	}
+
+	[Fact]
+	public void EraseLogsAriseOncePerPeriodWhileLivesIsSix()
+	{
+		var log = new StringWriter();
+		var console = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			Erase erase = null;
+			Scene.Load(1, () => erase = Scene.Add<Erase>("Erase"));
+			Host.Seconds(10.1f);
+			erase.lives = 5;
+			Host.Seconds(10);
+		}
+		finally { Console.SetOut(console); }
+		Assert.Equal(3, log.ToString().Split("Arise").Length - 1);
+	}
+
+	[Fact]
+	public void ShadowsFollowTheCatAndLandOnTheHighestGround()
+	{
+		SpriteRenderer height = null, level3 = null, start = null;
+		ShadowRaycast rays = null;
+		var cat = Scene.WithCat(c =>
+		{
+			c.GetComponent<SpriteRenderer>().sprite = new Sprite();
+			height = Scene.Add<SpriteRenderer>("ShadowHeight");
+			height.gameObject.AddComponent<ShadowHeight>().player = c.gameObject;
+			level3 = Scene.Add<SpriteRenderer>("ShadowLevel3");
+			var shadow3 = level3.gameObject.AddComponent<ShadowLevel3>();
+			shadow3.player = c.gameObject;
+			shadow3.final_y = 4;
+			shadow3.initial_alpha = 200;
+			start = Scene.Add<SpriteRenderer>("ShadowStart");
+			start.gameObject.AddComponent<ShadowStartScreen>().player = c.gameObject;
+			rays = Scene.Add<SpriteRenderer>("Caster", 10, 3).gameObject.AddComponent<ShadowRaycast>();
+			rays.shadow = Scene.Add<SpriteRenderer>("CastShadow").gameObject;
+			rays.shadow_ground = new GameObject("ShadowGround");
+			rays.layerMask = 1 << 8;
+			Scene.Box("Step", "Ground", 8, 10.3f, 0.5f, 0.2f, 1);
+		});
+		Assert.True(height.enabled);
+		Assert.Same(cat.GetComponent<SpriteRenderer>().sprite, height.sprite);
+		Assert.Same(height.sprite, start.sprite);
+		Assert.Equal(cat.transform.position.y - 0.63f, height.transform.position.y, 3);
+		Assert.Equal(cat.transform.position.x + 0.1f, level3.transform.position.x, 3);
+		Assert.Equal((1 - cat.transform.position.y / 4) * 200 / 255, level3.color.a, 3);
+		Assert.Equal(0.9f, rays.shadow.transform.position.y, 3);
+		Assert.True(rays.shadow_ground.activeSelf);
+
+		cat.transform.position = new Vector3(0, 5);
+		rays.transform.position = new Vector3(150, 1);
+		Host.Step();
+		Assert.False(height.enabled);
+		Assert.Equal(0, level3.color.a);
+		Assert.False(rays.shadow.activeSelf);
+		Assert.False(rays.shadow_ground.activeSelf);
+	}
+
+	[Fact]
+	public void TheCameraSizesToTheScreenAndFollowsItsTarget()
+	{
+		SmoothCameraTest camera = null;
+		var cat = Scene.WithCat(c =>
+		{
+			camera = Scene.Add<Camera>("Camera").gameObject.AddComponent<SmoothCameraTest>();
+			camera.followTarget = c.gameObject;
+		}, 5);
+		Assert.Equal(5.4f, camera.GetComponent<Camera>().orthographicSize, 3);
+		Assert.Equal(60, Application.targetFrameRate);
+		Assert.Equal(-10, camera.transform.position.z);
+		Assert.InRange(camera.transform.position.x, 0.01f, 1);
+		Host.Seconds(3);
+		Assert.Equal(5, camera.transform.position.x, 1);
+		Assert.Equal(cat.transform.position.y + 2, camera.transform.position.y, 1);
+	}
+
+	[Fact]
+	public void ScaleStaysPositiveUnderAFlippedParentAndParticlesGetTheirSortingLayer()
+	{
+		ForcePositiveScale mark = null;
+		Renderer particles = null;
+		Scene.Load(1, () =>
+		{
+			var parent = Scene.Add<Transform>("Dog");
+			mark = Scene.Child<ForcePositiveScale>(parent, "Mark");
+			particles = Scene.Add<ParticleSystem>("Dust").gameObject.AddComponent<Renderer>();
+			var sorting = particles.gameObject.AddComponent<SetSortingLayer>();
+			sorting.sortingLayerName = "Foreground";
+			sorting.sortingOrder = 3;
+		});
+		Assert.Equal(1, mark.transform.localScale.x);
+		mark.transform.parent.localScale = new Vector3(-1, 1, 1);
+		Host.Step();
+		Assert.Equal(-0.01271368f, mark.transform.localScale.x);
+		Assert.Equal("Foreground", particles.sortingLayerName);
+		Assert.Equal(3, particles.sortingOrder);
+	}
 }
