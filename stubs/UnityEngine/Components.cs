@@ -16,10 +16,18 @@ namespace UnityEngine
 	/// </summary>
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		Dictionary<string, float> floats = new Dictionary<string, float>();
 		int state;
 		public float speed = 1;
+
+		internal override Component Copy()
+		{
+			var copy = (Animator)base.Copy();
+			copy.bools = new Dictionary<string, bool>(bools);
+			copy.floats = new Dictionary<string, float>(floats);
+			return copy;
+		}
 
 		/// <summary>FNV-1a of the UTF-8 string: the same name always gives the same number.</summary>
 		public static int StringToHash(string name)

@@ -26,7 +26,7 @@ namespace UnityEngine
 		public override string ToString() { return name; }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
-		public static void Destroy(Object obj, float t) { if (obj != null) World.destroyQueue.Add((obj, Time.time + t)); }
+		public static void Destroy(Object obj, float t) { if (obj != null) World.destroyQueue.Add((obj, Time.now + t)); }
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -61,7 +61,7 @@ namespace UnityEngine
 			foreach (var c in source.components)
 			{
 				if (c is Transform) continue;
-				var clone = (Component)c.MemberwiseCopy();
+				var clone = c.Copy();
 				clone.gameObject = copy;
 				clone.awoken = clone.started = false;
 				copy.components.Add(clone);
@@ -88,7 +88,6 @@ namespace UnityEngine
 				}
 		}
 
-		internal object MemberwiseCopy() { return MemberwiseClone(); }
 	}
 
 	public sealed class GameObject : Object
@@ -119,7 +118,7 @@ namespace UnityEngine
 			if (activeSelf == value) return;
 			var before = World.Behaviours(this).Where(b => b.gameObject.activeInHierarchy).ToList();
 			activeSelf = value;
-			if (value) foreach (var b in World.Behaviours(this)) World.Activate(b);
+			if (value && registered && World.pending == null) foreach (var b in World.Behaviours(this)) World.Activate(b);
 			else foreach (var b in before) if (b.awoken && b.enabled) World.Send(b, "OnDisable");
 		}
 
@@ -171,6 +170,7 @@ namespace UnityEngine
 	{
 		public GameObject gameObject { get; internal set; }
 		internal bool awoken, started;
+		internal virtual Component Copy() { return (Component)MemberwiseClone(); }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
@@ -216,18 +216,17 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal float resumeAt;
+		internal double resumeAt;
 		internal int resumeFrame;
 	}
 
-	public class YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		internal Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -248,7 +247,6 @@ namespace UnityEngine
 			}
 		}
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string path)
 		{
@@ -260,7 +258,6 @@ namespace UnityEngine
 			}
 			return current;
 		}
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Vector3 position
 		{

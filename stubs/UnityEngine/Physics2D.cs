@@ -160,28 +160,27 @@ namespace UnityEngine
 		public void MovePosition(Vector2 p) { moveTo = p; }
 	}
 
-	public class Joint2D : Behaviour { public Rigidbody2D connectedBody; }
-	public class SpringJoint2D : Joint2D { public float distance = 1, dampingRatio, frequency = 1; }
+	public class SpringJoint2D : Behaviour
+	{
+		public Rigidbody2D connectedBody;
+		public float distance = 1, dampingRatio, frequency = 1;
+	}
 
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
 		public Vector2 point { get; internal set; }
 		public Vector2 normal { get; internal set; }
-		public float fraction { get; internal set; }
-		public float distance { get; internal set; }
+		internal float fraction;
 		public Rigidbody2D rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
-		public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
 	}
 
 	public static class Physics2D
@@ -209,7 +208,7 @@ namespace UnityEngine
 			var best = new RaycastHit2D { fraction = float.MaxValue };
 			foreach (var c in Colliders(layerMask))
 				if (c.Shape().Cast(start, end - start, out float f, out Vector2 n) && f < best.fraction)
-					best = new RaycastHit2D { collider = c, fraction = f, normal = n, point = start + (end - start) * f, distance = (end - start).magnitude * f };
+					best = new RaycastHit2D { collider = c, fraction = f, normal = n, point = start + (end - start) * f };
 			return best.collider == null ? default : best;
 		}
 
@@ -266,7 +265,7 @@ namespace UnityEngine
 			foreach (var (self, other) in new[] { (pair.a, pair.b), (pair.b, pair.a) })
 			{
 				if (self.destroyed || other.destroyed) continue;
-				object arg = trigger ? other : new Collision2D { collider = other, otherCollider = self };
+				object arg = trigger ? other : new Collision2D { collider = other };
 				var targets = new List<GameObject> { self.gameObject };
 				var body = self.attachedRigidbody;
 				if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);

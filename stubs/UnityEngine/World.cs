@@ -11,7 +11,7 @@ namespace UnityEngine
 	static class World
 	{
 		internal static readonly List<GameObject> objects = new List<GameObject>();
-		internal static readonly List<(Object target, float at)> destroyQueue = new List<(Object, float)>();
+		internal static readonly List<(Object target, double at)> destroyQueue = new List<(Object, double)>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Component> pending;
 		internal static int frame;
@@ -101,7 +101,7 @@ namespace UnityEngine
 			}
 			catch (Exception e) { Debug.LogException(e); return false; }
 			co.resumeFrame = frame + 1;
-			co.resumeAt = co.routine.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0;
+			co.resumeAt = co.routine.Current is WaitForSeconds wait ? (Time.inFixedStep ? Time.fixedNow : Time.now) + wait.seconds : 0;
 			return true;
 		}
 
@@ -205,7 +205,7 @@ namespace UnityEngine
 		/// <summary>Plays frames until the given scaled seconds have passed.</summary>
 		public static void Seconds(float seconds)
 		{
-			float end = Time.now + seconds;
+			double end = Time.now + seconds;
 			while (Time.now < end - 1e-5) World.Frame();
 		}
 
@@ -221,11 +221,12 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static float now, fixedNow, frameDelta;
+		internal static double now, fixedNow;
+		internal static float frameDelta;
 		internal static bool inFixedStep;
 		public static float timeScale = 1;
 		public static float fixedDeltaTime = 0.02f;
-		public static float time { get { return inFixedStep ? fixedNow : now; } }
+		public static float time { get { return (float)(inFixedStep ? fixedNow : now); } }
 		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
 		internal static void Reset() { now = fixedNow = frameDelta = 0; inFixedStep = false; timeScale = 1; fixedDeltaTime = 0.02f; }
 	}
