@@ -76,7 +76,6 @@ namespace UnityEngine
 			for (Type t = c.GetType(); t != typeof(Component); t = t.BaseType)
 				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.Name == "gameObject") continue;
 					object value = f.GetValue(c);
 					if (value is Object o && map.TryGetValue(o, out var mapped)) f.SetValue(c, mapped);
 					else if (value is Object[] array && array.Any(e => e != null && map.ContainsKey(e)))
@@ -118,8 +117,8 @@ namespace UnityEngine
 			if (activeSelf == value) return;
 			var before = World.Behaviours(this).Where(b => b.gameObject.activeInHierarchy).ToList();
 			activeSelf = value;
-			if (value && registered && World.pending == null) foreach (var b in World.Behaviours(this)) World.Activate(b);
-			else foreach (var b in before) if (b.awoken && b.enabled) World.Send(b, "OnDisable");
+			if (!value) foreach (var b in before) if (b.awoken && b.enabled) World.Send(b, "OnDisable");
+			else if (registered && World.pending == null) foreach (var b in World.Behaviours(this)) World.Activate(b);
 		}
 
 		public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
