@@ -117,8 +117,14 @@ namespace UnityEngine
 			if (activeSelf == value) return;
 			var before = World.Behaviours(this).Where(b => b.gameObject.activeInHierarchy).ToList();
 			activeSelf = value;
-			if (!value) foreach (var b in before) if (b.awoken && b.enabled) World.Send(b, "OnDisable");
-			else if (registered && World.pending == null) foreach (var b in World.Behaviours(this)) World.Activate(b);
+			if (!value)
+			{
+				foreach (var b in before) if (b.awoken && b.enabled) World.Send(b, "OnDisable");
+			}
+			else if (registered && World.pending == null)
+			{
+				foreach (var b in World.Behaviours(this)) World.Activate(b);
+			}
 		}
 
 		public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
