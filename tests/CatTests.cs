@@ -393,7 +393,7 @@ public class CatTests
 	[Fact]
 	public void PoopAndPotBreakOnTheCatAndCostALife()
 	{
-		var cat = Scene.WithCat();
+		Scene.WithCat();
 		Host.Seconds(2);
 		Scene.Box("Poop", "Poop", 0, 0, 1.2f, 0.3f, 0.3f);
 		Host.Step();
@@ -401,7 +401,7 @@ public class CatTests
 		Assert.Null(GameObject.Find("Poop"));
 		Assert.NotNull(GameObject.Find("poopSplash(Clone)"));
 
-		cat = Scene.WithCat();
+		Scene.WithCat();
 		Host.Seconds(2);
 		Scene.Box("Pot", "Pot", 0, 0, 1.2f, 0.3f, 0.3f);
 		Host.Step();
@@ -419,7 +419,7 @@ public class CatTests
 	[Fact]
 	public void BoxedTheCatIgnoresPoopPotDoveWaterAndLasers()
 	{
-		var cat = Scene.WithCat(c => Scene.Anim(c).Play("Base Layer.Boxed"));
+		Scene.WithCat(c => Scene.Anim(c).Play("Base Layer.Boxed"));
 		Host.Seconds(2);
 		Scene.Box("Poop", "Poop", 0, -0.3f, 1.2f, 0.3f, 0.3f);
 		Scene.Box("Pot", "Pot", 0, 0.3f, 1.2f, 0.3f, 0.3f);

@@ -37,7 +37,8 @@ namespace UnityEngine
 				if (poly.points == null) axes.Add((other.center - center).normalized);
 				else axes.Add((poly.points.OrderBy(p => (p - circle.center).magnitude).First() - circle.center).normalized);
 			}
-			return axes.Where(a => a.magnitude > 0.5f).ToList().Count > 0 ? axes.Where(a => a.magnitude > 0.5f).ToArray() : new[] { Vector2.up };
+			var usable = axes.Where(a => a.magnitude > 0.5f).ToArray();
+			return usable.Length > 0 ? usable : new[] { Vector2.up };
 		}
 
 		void Project(Vector2 axis, out float min, out float max)
