@@ -82,22 +82,22 @@ public class ChihuahuaAI : MonoBehaviour
 			}
 
 			if (currentWayPoint == 1) {
-				if (transform.position.x - wayPoints [1].position.x <= 0.1f) {
+				if (transform.position.x - wayPoints [1].position.x >= 0.1f) {
 					if (facingRight)
 						Flip ();
 				}
-				if (transform.position.x - wayPoints [1].position.x >= 0.1f) {
+				if (transform.position.x - wayPoints [1].position.x <= 0.1f) {
 					if (!facingRight)
 						Flip ();
 				}
 			}
 
 			if (currentWayPoint == 0) {
-				if (transform.position.x - wayPoints [0].position.x >= 0.1f) {
+				if (transform.position.x - wayPoints [0].position.x <= 0.1f) {
 					if (!facingRight)
 						Flip ();
 				}
-				if (transform.position.x - wayPoints [0].position.x <= 0.1f) {
+				if (transform.position.x - wayPoints [0].position.x >= 0.1f) {
 					if (facingRight)
 						Flip ();
 				}

@@ -19,12 +19,8 @@ public abstract class Enemy : MonoBehaviour {
 
 	public abstract void EnemyHealth ();
 
-	/// <summary>
-	/// After 2 seconds, one life is lost and the current level reloads.
-	/// </summary>
+	/// <summary>The wait after a bark; each dog gives its own.</summary>
 	public virtual IEnumerator Wait () {
-		yield return new WaitForSeconds(2);
-		GameManager.gameManager.lives -= 1;
-		Application.LoadLevel(Application.loadedLevelName);
+		yield break;
 	}
 }

@@ -49,11 +49,11 @@ public class FrogAI : MonoBehaviour
 			if (timeGrounded >= maxTimeGrounded) {
 				// Facing is adjusted only for waypoints 0 and 1.
 				if (currentWayPoint == 1) {
-					if (transform.position.x - wayPoints [1].position.x <= 0.1f) {
+					if (transform.position.x - wayPoints [1].position.x >= 0.1f) {
 						if (facingRight)
 							Flip ();
 					}
-					if (transform.position.x - wayPoints [1].position.x >= 0.1f) {
+					if (transform.position.x - wayPoints [1].position.x <= 0.1f) {
 						if (!facingRight)
 							Flip ();
 					}
@@ -61,11 +61,11 @@ public class FrogAI : MonoBehaviour
 				}
 
 				if (currentWayPoint == 0) {
-					if (transform.position.x - wayPoints [0].position.x >= 0.1f) {
+					if (transform.position.x - wayPoints [0].position.x <= 0.1f) {
 						if (!facingRight)
 							Flip ();
 					}
-					if (transform.position.x - wayPoints [0].position.x <= 0.1f) {
+					if (transform.position.x - wayPoints [0].position.x >= 0.1f) {
 						if (facingRight)
 							Flip ();
 					}

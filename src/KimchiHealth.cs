@@ -362,10 +362,10 @@ public class KimchiHealth : MonoBehaviour
 	{
 		isDead=true;
 		anim.SetBool("IsDead", isDead);
-		gameObject.layer = 19; //19 is InvalidLayer in inspector/tag manager.
 		anim.SetTrigger("Die");
 		((Behaviour)((KimchiUserInput)GetComponent(typeof(KimchiUserInput)))).enabled = false;
 		((KimchiControl)(KimchiControl)GetComponent(typeof(KimchiControl))).Move(0, 0, false, false, false, false, false, false, false, 0);
+		gameObject.layer = 19; //19 is InvalidLayer in inspector/tag manager.
 		((AudioSource)GameObject.Find("BackgroundMusic").GetComponent(typeof(AudioSource))).Stop();	
 		// The 3 second wait lets the death animation play before the game over screen fades in.
 		yield return new WaitForSeconds(3);

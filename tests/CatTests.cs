@@ -11,7 +11,7 @@ public class CatTests
 	[Fact]
 	public void RunsUpToMaxSpeedTurnsTowardTheInputAndStops()
 	{
-		var cat = Scene.WithCat();
+		var cat = Scene.WithCat(c => { c.landSound = new AudioClip("land"); c.fxLick = new AudioClip("lick"); }, 0, 1);
 		Scene.Anim(cat).Play("Base Layer.Locomotion");
 		Host.Axis("Horizontal", 1);
 		Host.Step(40);
@@ -24,6 +24,10 @@ public class CatTests
 		Host.Axis("Horizontal", 0);
 		Host.Step(30);
 		Assert.Equal(0, Body(cat).velocity.x);
+		Scene.Anim(cat).Play("Idle.Lick");
+		Host.Step();
+		Assert.Same(cat.fxLick, cat.GetComponent<AudioSource>().clip);
+		Assert.True(cat.GetComponent<AudioSource>().isPlaying);
 	}
 
 	[Fact]
@@ -357,6 +361,7 @@ public class CatTests
 		Host.Seconds(2.1f);
 		Assert.True(health.isDead);
 		Assert.True(Scene.Anim(cat).GetBool("IsDead"));
+		Assert.Equal(19, cat.gameObject.layer);
 		Assert.False(cat.GetComponent<KimchiUserInput>().enabled);
 		Assert.False(GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().isPlaying);
 		Assert.False(health.gameOverCanvas.enabled);

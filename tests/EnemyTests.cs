@@ -129,7 +129,8 @@ public class EnemyTests
 	[Fact]
 	public void OlderDogsChaseAndTheirBarkCostsALifeAndReloadsAfterTwoSeconds()
 	{
-		var chihuahua = Dog<ChihuahuaAI>(0, 3, "ChihuahuaWalk", true, 2, 10);
+		var chihuahua = Dog<ChihuahuaAI>(0, 3, "ChihuahuaWalk", false, 2, 10);
+		Host.Step();
 		Assert.True(Anim(chihuahua).GetBool("Run"));
 		Anim(chihuahua).Play("Base Layer.ChihuahuaRun");
 		Host.Step();
@@ -259,11 +260,14 @@ public class EnemyTests
 		Assert.Equal(0, Body(frog).velocity.x);
 		Scene.StepUntil(() => Body(frog).velocity.y > 1);
 		Assert.True(Body(frog).velocity.x > 0);
+		Assert.Equal(1, frog.transform.localScale.x);
 		Host.Step(2);
 		Assert.Equal(1, Body(frog).drag);
 		Assert.Equal(0, frog.currentWayPoint);
 		Scene.StepUntil(() => frog.currentWayPoint == 1);
 		Assert.True(frog.transform.position.x > 4);
+		Scene.StepUntil(() => Body(frog).velocity.x < 0);
+		Assert.Equal(-1, frog.transform.localScale.x);
 	}
 
 	[Fact]
@@ -329,6 +333,7 @@ public class EnemyTests
 			crow.timeAttacking = 3;
 			crow.maxFlights = 1;
 		});
+		Physics2D.IgnoreLayerCollision(21, 13);
 		return crow;
 	}
 
@@ -355,6 +360,9 @@ public class EnemyTests
 		Scene.StepUntil(() => Anim(crow).GetBool("ToIdle"));
 		Assert.Equal(Vector2.zero, Body(crow).velocity);
 		Assert.Equal(21, crow.gameObject.layer);
+		Anim(crow).Play("Base Layer.CrowAttack");
+		Host.Step(2);
+		Assert.Equal(-6, Body(crow).velocity.x, 3);
 		Anim(crow).Play("Base Layer.CrowBackToIdle");
 		crow.transform.position = new Vector3(0, 10.05f);
 		Host.Step();
@@ -480,6 +488,7 @@ public class EnemyTests
 			sound = Scene.Add<SurveillanceCameraSound>("Camera");
 			sound.gameObject.AddComponent<AudioSource>();
 			sound.laser = laser.transform;
+			sound.cameraFx = new AudioClip("hum");
 		});
 		Assert.Equal(2, Body(mover).velocity.x);
 		Host.Seconds(1.6f);

@@ -94,7 +94,7 @@ public class LevelTests
 		var focus = Scene.Add<CircleCollider2D>("Focus", x, 0.54f);
 		focus.isTrigger = true;
 		focus.gameObject.tag = "Focus";
-		focus.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
+		focus.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
 		return focus.gameObject.AddComponent<Chase>();
 	}
 
@@ -227,6 +227,8 @@ public class LevelTests
 		Assert.Same(dialog.nextButton, EventSystem.current.currentSelectedGameObject);
 		Assert.Equal("M", dialog.typer.textComp.text);
 		Assert.False(dialog.typer.endLine);
+		collider.ShowDialog();
+		collider.ShowDialog();
 		Host.Seconds(0.3f);
 		Assert.Equal("Meow", dialog.typer.textComp.text);
 		Assert.True(dialog.typer.endLine);
@@ -302,7 +304,7 @@ public class LevelTests
 			key.rightEffect = Host.Prefab("Right");
 			key.errorEffect = Host.Prefab("Error");
 			key.pianoErrorManager = manager;
-			Scene.Box("Note", "Note", 0, 0, 0.5f, 0.5f, 0.5f, true).gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
+			Scene.Box("Note", "Note", 0, 0, 0.5f, 0.5f, 0.5f, true).gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
 		});
 		errors = manager;
 		retry = answer;

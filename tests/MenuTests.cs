@@ -17,6 +17,7 @@ public class MenuTests
 			Scene.Add<EventSystem>("EventSystem");
 			culture = Scene.Add<CultureSelect>("CultureSelect");
 			culture.gameObject.AddComponent<AudioSource>();
+			culture.buttonFx = new AudioClip("click");
 			culture.spanishButton = Scene.Button("Spanish");
 			culture.englishButton = Scene.Button("English");
 			culture.frenchButton = Scene.Button("French");

@@ -55,10 +55,13 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { isPlaying = true; }
+		double endAt = -1;
+		/// <summary>True until the clip's length in scaled time has passed since it was started, or Stop.</summary>
+		public bool isPlaying { get { return Time.now < endAt; } }
+		public void Play() { endAt = End(clip); }
+		public void Stop() { endAt = -1; }
+		public void PlayOneShot(AudioClip clip) { endAt = System.Math.Max(endAt, End(clip)); }
+		static double End(AudioClip clip) { return Time.now + (clip == null ? 0 : clip.length); }
 
 		/// <summary>Plays the clip from a temporary "One shot audio" object that is removed after the clip's length.</summary>
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
@@ -85,7 +88,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public string sortingLayerName = "Default";
 		public int sortingOrder;
-		public Material material { get { return ownMaterial ?? (ownMaterial = new Material()); } set { ownMaterial = value; } }
+		public Material material { get { return ownMaterial ?? (ownMaterial = new Material()); } }
 	}
 
 	public class Sprite : Object { }
@@ -136,7 +139,7 @@ namespace UnityEngine.UI
 
 	public struct Navigation
 	{
-		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+		public enum Mode { None = 0, Automatic = 3, Explicit = 4 }
 		public Mode mode;
 	}
 

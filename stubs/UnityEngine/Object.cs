@@ -23,7 +23,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && this == null; }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public override string ToString() { return name; }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if (obj != null) World.destroyQueue.Add((obj, Time.now + t)); }
@@ -97,7 +96,6 @@ namespace UnityEngine
 		public int layer;
 		public bool activeSelf { get; internal set; } = true;
 		public Transform transform { get; }
-		public GameObject gameObject { get { return this; } }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
@@ -186,7 +184,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 		public Component GetComponentInChildren(Type type) { return gameObject.GetComponentInChildren(type); }
 		public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
-		public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
 	}
 
 	public class Behaviour : Component

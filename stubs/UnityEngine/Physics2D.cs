@@ -189,8 +189,24 @@ namespace UnityEngine
 		public static Vector2 gravity = new Vector2(0, -9.81f);
 		const float contactOffset = 0.01f;
 		static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+		static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
 
-		internal static void Reset() { contacts.Clear(); gravity = new Vector2(0, -9.81f); }
+		internal static void Reset() { contacts.Clear(); ignoredLayers.Clear(); gravity = new Vector2(0, -9.81f); }
+
+		/// <summary>The layer collision matrix of the project's Physics 2D settings: ignored pairs neither push out nor touch.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+			if (ignore) ignoredLayers.Add(pair); else ignoredLayers.Remove(pair);
+		}
+
+		static bool Ignored(Collider2D a, Collider2D b)
+		{
+			int x = a.gameObject.layer, y = b.gameObject.layer;
+			return ignoredLayers.Contains((Math.Min(x, y), Math.Max(x, y)));
+		}
+
+		static bool Dynamic(Rigidbody2D body) { return body != null && !body.isKinematic; }
 
 		static IEnumerable<Collider2D> Colliders(int layerMask)
 		{
@@ -218,7 +234,7 @@ namespace UnityEngine
 			return Linecast(origin, origin + direction.normalized * distance, layerMask);
 		}
 
-		/// <summary>One fixed step: move the bodies, push them out of static colliders, then send contact messages.</summary>
+		/// <summary>One fixed step: move the bodies, push them out of static colliders, then send contact messages for pairs with a dynamic body.</summary>
 		internal static void Simulate(float dt)
 		{
 			var bodies = UnityEngine.World.objects.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody2D>()).ToList();
@@ -239,7 +255,7 @@ namespace UnityEngine
 			var all = Colliders(-1).ToList();
 			foreach (var body in bodies.Where(b => !b.isKinematic))
 				foreach (var mine in all.Where(c => !c.isTrigger && c.attachedRigidbody == body))
-					foreach (var other in all.Where(c => !c.isTrigger && (c.attachedRigidbody == null || c.attachedRigidbody.isKinematic)))
+					foreach (var other in all.Where(c => !c.isTrigger && !Dynamic(c.attachedRigidbody) && !Ignored(mine, c)))
 					{
 						float sep = mine.Shape().Separation(other.Shape(), out Vector2 n);
 						if (sep >= 0) continue;
@@ -252,7 +268,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Rigidbody2D a = all[i].attachedRigidbody, b = all[j].attachedRigidbody;
-					if ((a == null && b == null) || a == b) continue;
+					if (a == b || (!Dynamic(a) && !Dynamic(b)) || Ignored(all[i], all[j])) continue;
 					if (all[i].Shape().Separation(all[j].Shape(), out _) < contactOffset) now.Add((all[i], all[j]));
 				}
 			foreach (var pair in now) Notify(pair, contacts.Contains(pair) ? "Stay2D" : "Enter2D");

@@ -231,7 +231,7 @@ namespace UnityEngine
 		internal static void Reset() { now = fixedNow = frameDelta = 0; inFixedStep = false; timeScale = 1; fixedDeltaTime = 0.02f; }
 	}
 
-	public enum KeyCode { Escape = 27, A = 97, JoystickButton7 = 337 }
+	public enum KeyCode { Escape = 27, JoystickButton7 = 337 }
 
 	public static class Input
 	{
