@@ -196,15 +196,11 @@ namespace UnityEngine
 		/// <summary>The layer collision matrix of the project's Physics 2D settings: ignored pairs neither push out nor touch.</summary>
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
 		{
-			var pair = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
-			if (ignore) ignoredLayers.Add(pair); else ignoredLayers.Remove(pair);
+			if (ignore) ignoredLayers.Add(LayerPair(layer1, layer2)); else ignoredLayers.Remove(LayerPair(layer1, layer2));
 		}
 
-		static bool Ignored(Collider2D a, Collider2D b)
-		{
-			int x = a.gameObject.layer, y = b.gameObject.layer;
-			return ignoredLayers.Contains((Math.Min(x, y), Math.Max(x, y)));
-		}
+		static (int, int) LayerPair(int a, int b) { return (Math.Min(a, b), Math.Max(a, b)); }
+		static bool Ignored(Collider2D a, Collider2D b) { return ignoredLayers.Contains(LayerPair(a.gameObject.layer, b.gameObject.layer)); }
 
 		static bool Dynamic(Rigidbody2D body) { return body != null && !body.isKinematic; }
 
