@@ -398,21 +398,16 @@ public class CatTests
 	[Fact]
 	public void PoopAndPotBreakOnTheCatAndCostALife()
 	{
-		Scene.WithCat();
-		Host.Seconds(2);
-		Scene.Box("Poop", "Poop", 0, 0, 1.2f, 0.3f, 0.3f);
-		Host.Step();
-		Assert.Equal(6, GameManager.gameManager.lives);
-		Assert.Null(GameObject.Find("Poop"));
-		Assert.NotNull(GameObject.Find("poopSplash(Clone)"));
-
-		Scene.WithCat();
-		Host.Seconds(2);
-		Scene.Box("Pot", "Pot", 0, 0, 1.2f, 0.3f, 0.3f);
-		Host.Step();
-		Assert.Equal(6, GameManager.gameManager.lives);
-		Assert.Null(GameObject.Find("Pot"));
-		Assert.NotNull(GameObject.Find("potCrash(Clone)"));
+		foreach (var (tag, splash) in new[] { ("Poop", "poopSplash"), ("Pot", "potCrash") })
+		{
+			Scene.WithCat();
+			Host.Seconds(2);
+			Scene.Box(tag, tag, 0, 0, 1.2f, 0.3f, 0.3f);
+			Host.Step();
+			Assert.Equal(6, GameManager.gameManager.lives);
+			Assert.Null(GameObject.Find(tag));
+			Assert.NotNull(GameObject.Find(splash + "(Clone)"));
+		}
 
 		Scene.WithCat();
 		Host.Seconds(2);
