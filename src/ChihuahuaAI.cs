@@ -34,6 +34,7 @@ public class ChihuahuaAI : MonoBehaviour
 	private float moveDir;
 	private float midPoint;
 	public bool attacked;
+	private bool waiting;
 
 	// Start is called before the first frame update
 	public virtual void Start ()
@@ -148,9 +149,11 @@ public class ChihuahuaAI : MonoBehaviour
 			if (!playerInstance.facingRight && !facingRight && (transform.position.x - player.transform.position.x) < 0 && playerInstance.currentBaseState.nameHash != KimchiControl.boxedState) {
 				Flip ();
 			}
-			// This runs on every physics step spent in the bark state, starting a new Wait each
-			// time.
-			StartCoroutine (Wait ());
+			// Wait starts once per bark; its reload ends the dog.
+			if (!waiting) {
+				waiting = true;
+				StartCoroutine (Wait ());
+			}
 		}
 
 		if (currentBaseState.nameHash == chihuahuaStuntState) {

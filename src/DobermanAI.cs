@@ -32,6 +32,7 @@ public class DobermanAI : MonoBehaviour
     private float midPoint;
 
     public bool attacked;
+    bool waiting;
     public RaycastHit2D hit;
     public bool fliped;
 
@@ -147,7 +148,11 @@ public class DobermanAI : MonoBehaviour
 				Flip();
 			else if (!playerControl.facingRight && !facingRight && (playerControl.currentBaseState.nameHash != KimchiControl.boxedState) && transform.position.x - player.transform.position.x < 0)
 				Flip ();
-			StartCoroutine (Wait ());
+			// Wait starts once per bark; its reload ends the dog.
+			if (!waiting) {
+				waiting = true;
+				StartCoroutine (Wait ());
+			}
 		}
 		if (currentBaseState.nameHash == dobermanStuntState) {
 			anim.SetBool("Stunt", false);

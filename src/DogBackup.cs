@@ -109,6 +109,8 @@ public class DogBackup : MonoBehaviour
 		}
 
 		
+		// A contact counts for the next step only.
+		bark = false;
 	}
 	
 	public virtual void  Flip (){

@@ -17,9 +17,9 @@ public class ElevatorParallax : MonoBehaviour{
 	// Update is called once per frame
 	public virtual void  Update (){
 		
-		// Mathf.Sign returns 1 for zero, so the texture keeps scrolling while the elevator is
-		// still.
-		offset += Time.deltaTime * scrollSpeed * Mathf.Sign(elevator.GetComponent<Rigidbody2D>().velocity.y);
+		// System.Math.Sign gives 0 for zero, unlike Mathf.Sign, so the texture stops while the
+		// elevator is still.
+		offset += Time.deltaTime * scrollSpeed * System.Math.Sign(elevator.GetComponent<Rigidbody2D>().velocity.y);
 		
 		// Accessing material gives this renderer its own material instance.
 		GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0, -offset));

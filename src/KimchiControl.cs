@@ -259,7 +259,7 @@ public class KimchiControl : MonoBehaviour
 		
 		anim.SetFloat("PlayerHigh",this.transform.position.y);
 		
-		cabled= Physics2D.OverlapCircle(groundCheck.position, groundedRadius,whatIsCable)||Physics2D.OverlapCircle(leftGroundCheck.position+new Vector3(0,1.5f,0), groundedRadius,whatIsCable)||Physics2D.OverlapCircle(rightGroundCheck.position, groundedRadius,whatIsCable);
+		cabled= Physics2D.OverlapCircle(groundCheck.position, groundedRadius,whatIsCable)||Physics2D.OverlapCircle(leftGroundCheck.position, groundedRadius,whatIsCable)||Physics2D.OverlapCircle(rightGroundCheck.position, groundedRadius,whatIsCable);
 		
 		sloped= Physics2D.OverlapCircle(groundCheck.position, groundedRadius,whatIsSlope)||Physics2D.OverlapCircle(leftGroundCheck.position, groundedRadius,whatIsSlope)||Physics2D.OverlapCircle(rightGroundCheck.position, groundedRadius,whatIsSlope);
 		

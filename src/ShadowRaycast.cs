@@ -45,14 +45,14 @@ public class ShadowRaycast : MonoBehaviour{
 		raycasthitleft = Physics2D.Raycast (transform.position+new Vector3(-0.303f, 0, 0), -Vector2.up, shadowHeight, layerMask);
 		raycasthitright = Physics2D.Raycast (transform.position+new Vector3(0.385f, 0, 0), -Vector2.up, shadowHeight, layerMask);
 
-		// Any hit shows the shadow 0.1 below the highest hit point. A ray that misses leaves its
-		// point at zero, so it counts as y 0 in the Max.
+		// Any hit shows the shadow 0.1 below the highest hit point. A ray that misses counts as
+		// float.MinValue in the Max, not as its zero point.
 		if(raycasthit.collider!=null || raycasthitleft.collider!=null || raycasthitright.collider!=null){
 			shadow.SetActive (true);
 			shadow.GetComponent<SpriteRenderer>().sprite = GetComponent<SpriteRenderer>().sprite;
 			shadow.transform.localScale = this.gameObject.transform.localScale;
 			shadow.transform.position = new Vector3 (transform.position.x, shadow.transform.position.y, shadow.transform.position.z);
-			shadow.transform.position = new Vector3 (shadow.transform.position.x, Mathf.Max(raycasthit.point.y, raycasthitleft.point.y, raycasthitright.point.y)-0.1f, shadow.transform.position.z);
+			shadow.transform.position = new Vector3 (shadow.transform.position.x, Mathf.Max(raycasthit.collider!=null ? raycasthit.point.y : float.MinValue, raycasthitleft.collider!=null ? raycasthitleft.point.y : float.MinValue, raycasthitright.collider!=null ? raycasthitright.point.y : float.MinValue)-0.1f, shadow.transform.position.z);
 		}
 		else
 			shadow.SetActive (false);

@@ -135,8 +135,15 @@ public class EnemyTests
 		Anim(chihuahua).Play("Base Layer.ChihuahuaRun");
 		Host.Step();
 		Assert.Equal(-5, Body(chihuahua).velocity.x, 3);
+		Time.fixedDeltaTime = 0.01f;
+		Anim(chihuahua).Play("Base Layer.ChihuahuaBark");
+		Host.Seconds(2.1f);
+		Assert.Equal(6, GameManager.gameManager.lives);
 
-		var dog = Dog<DobermanAI>(0, 5, "DobermanBark");
+		var dog = Dog<DobermanAI>(0, 5, "DobermanWalk");
+		Time.fixedDeltaTime = 0.01f;
+		Anim(dog).Play("Base Layer.DobermanBark");
+		Host.Step();
 		Assert.False(cat.GetComponent<KimchiUserInput>().enabled);
 		Host.Seconds(1.9f);
 		Assert.Equal(7, GameManager.gameManager.lives);
@@ -203,6 +210,9 @@ public class EnemyTests
 		Anim(dog).Play("Base Layer.DobermanBark");
 		Host.Step();
 		Assert.False(cat.GetComponent<KimchiUserInput>().enabled);
+		Anim(dog).Play("Base Layer.DobermanWalk");
+		Host.Step();
+		Assert.False(Anim(dog).GetBool("Bark"));
 
 		dog = Dog<DogBackup>(-30, 3, "DobermanWalk", false, 0, 10);
 		dog.Hurt();
