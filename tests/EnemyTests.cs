@@ -132,6 +132,9 @@ public class EnemyTests
 		var chihuahua = Dog<ChihuahuaAI>(0, 3, "ChihuahuaWalk", false, 2, 10);
 		Host.Step();
 		Assert.True(Anim(chihuahua).GetBool("Run"));
+		chihuahua.currentWayPoint = 1;
+		Host.Step();
+		Assert.True(chihuahua.facingRight);
 		Anim(chihuahua).Play("Base Layer.ChihuahuaRun");
 		Host.Step();
 		Assert.Equal(-5, Body(chihuahua).velocity.x, 3);
