@@ -31,7 +31,7 @@ public class Chihuahua : Enemy {
 	public bool fliped;
 	
 	public override void Start () {
-		anim = (Animator) GetComponent (typeof(Animator));	
+		anim = GetComponent<Animator>();	
 		player = GameObject.FindGameObjectWithTag("Player");	
 		kimchiHealth = player.GetComponent<KimchiHealth>();
 		// X halfway between the two waypoints, used as the patrol centre. With wayPoints[1] at x=0

@@ -39,7 +39,7 @@ public class ChihuahuaAI : MonoBehaviour
 	// Start is called before the first frame update
 	public virtual void Start ()
 	{
-		anim = (Animator)GetComponent (typeof(Animator));
+		anim = GetComponent<Animator>();
 		player = GameObject.FindGameObjectWithTag ("Player");
 		// Centre x between the first two waypoints: 10 and 2 give 6. A chase ends when the dog
 		// strays maxDistanceToPatrolPoint from it.
@@ -140,9 +140,9 @@ public class ChihuahuaAI : MonoBehaviour
 
 		if (currentBaseState.nameHash == chihuahuaBarkState) {
 			anim.SetBool ("Bark", false);
-			(player.GetComponent (typeof(KimchiUserInput)) as KimchiUserInput).enabled = false;
-			(player.GetComponent (typeof(KimchiControl)) as KimchiControl).Move (0, 0, false, false, false, false, false, false, false, 0);
-			KimchiControl playerInstance = player.GetComponent (typeof(KimchiControl)) as KimchiControl;
+			player.GetComponent<KimchiUserInput>().enabled = false;
+			player.GetComponent<KimchiControl>().Move (0, 0, false, false, false, false, false, false, false, 0);
+			KimchiControl playerInstance = player.GetComponent<KimchiControl>();
 			if (playerInstance.facingRight && facingRight && (transform.position.x - player.transform.position.x) > 0 && playerInstance.currentBaseState.nameHash != KimchiControl.boxedState) {
 				Flip ();
 			}

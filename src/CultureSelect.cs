@@ -35,7 +35,7 @@ public class CultureSelect : MonoBehaviour{
 	}
 
 	public virtual void PlayButtonFx (){
-		( ( AudioSource ) GetComponent ( typeof ( AudioSource ) ) ).PlayOneShot ( buttonFx );
+		GetComponent<AudioSource>().PlayOneShot ( buttonFx );
 	}
 
 	/// <summary>
@@ -44,19 +44,19 @@ public class CultureSelect : MonoBehaviour{
 	/// </summary>
 	public virtual void Spanish (){
 
-		( ( AudioSource ) GetComponent ( typeof ( AudioSource ) ) ).PlayOneShot ( buttonFx );
+		GetComponent<AudioSource>().PlayOneShot ( buttonFx );
 		spanishButton.Select ();
 	}
 
 	public virtual void English (){
 		
-		( ( AudioSource ) GetComponent ( typeof ( AudioSource ) ) ).PlayOneShot ( buttonFx );
+		GetComponent<AudioSource>().PlayOneShot ( buttonFx );
 		englishButton.Select ();
 	}
 
 	public virtual void French (){
 		
-		( ( AudioSource ) GetComponent ( typeof ( AudioSource ) ) ).PlayOneShot ( buttonFx );
+		GetComponent<AudioSource>().PlayOneShot ( buttonFx );
 		frenchButton.Select ();
 	}
 

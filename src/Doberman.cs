@@ -40,7 +40,7 @@ public class Doberman : Enemy {
 	public RaycastHit2D hit;
 	public bool fliped = false;
 	void Start() {
-		anim = GetComponent(typeof(Animator)) as Animator;
+		anim = GetComponent<Animator>();
 		player = GameObject.FindGameObjectWithTag("Player");
 		kimchiHealth = player.GetComponent<KimchiHealth>();
 		// Halfway between the first two waypoints, e.g. 10 + (2 - 10) * .5 = 6 for x = 2 and x =
@@ -59,7 +59,7 @@ public class Doberman : Enemy {
 
 		// Patrolling State
 		if (currentBaseState.nameHash == dobermanWalkState) {
-			(player.GetComponent(typeof(KimchiControl)) as KimchiControl).persecuted = false;
+			player.GetComponent<KimchiControl>().persecuted = false;
 			// Cleared on entry so the transition back to walking does not fire again.
 			anim.SetBool ("Walk", false);
 			Vector2 targetVelocity = this.GetComponent<Rigidbody2D> ().velocity;
@@ -121,7 +121,7 @@ public class Doberman : Enemy {
 			anim.SetBool ("Run", false);
 			anim.SetBool ("Stunt", false);
 
-			(player.GetComponent(typeof(KimchiControl)) as KimchiControl).persecuted = true;
+			player.GetComponent<KimchiControl>().persecuted = true;
 			float direction = Mathf.Sign (player.transform.position.x - transform.position.x);
 			float newVelx = new Vector2 (direction * chaseSpeed, GetComponent<Rigidbody2D> ().velocity.y).x;
 			Vector2 newVel = GetComponent<Rigidbody2D> ().velocity;
@@ -135,7 +135,7 @@ public class Doberman : Enemy {
 			}
 			else {
 				// If Kimcho is boxed and within 2 steps of us we notice him and bark
-				if((player.GetComponent(typeof(KimchiControl)) as KimchiControl).currentBaseState.nameHash == KimchiControl.boxedState
+				if(player.GetComponent<KimchiControl>().currentBaseState.nameHash == KimchiControl.boxedState
 					&& Mathf.Abs(transform.position.x - player.transform.position.x) < 2)
 				{
 					StartCoroutine(kimchiHealth.Seen());
@@ -144,15 +144,15 @@ public class Doberman : Enemy {
 				else if (Mathf.Abs(transform.position.x - midPoint) < maxDistanceToPatrolPoint && Mathf.Abs(transform.position.x - player.transform.position.x) < maxDistanceToPlayer) {
 					// Inside both ranges, the chase is dropped if the player is climb-jumping,
 					// hanging, or grounded above the dog.
-					if (((player.GetComponent(typeof(Animator)) as Animator).GetCurrentAnimatorStateInfo(0).nameHash == KimchiControl.climbJumpState)) {
+					if (player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).nameHash == KimchiControl.climbJumpState) {
 						Flip ();
 						anim.SetBool ("Walk", true);
 					}
-					else if ((player.GetComponent(typeof(KimchiControl)) as KimchiControl).climbHang) {
+					else if (player.GetComponent<KimchiControl>().climbHang) {
 						Flip ();
 						anim.SetBool ("Walk", true);
 					}
-					else if ((player.GetComponent(typeof(KimchiControl)) as KimchiControl).grounded && player.transform.position.y > transform.position.y) {
+					else if (player.GetComponent<KimchiControl>().grounded && player.transform.position.y > transform.position.y) {
 						Flip();
 						anim.SetBool ("Walk", true);
 					}
@@ -177,11 +177,11 @@ public class Doberman : Enemy {
 			anim.SetBool ("Bark", false);
 
 			// Stop kimcho movemnt
-			(player.GetComponent(typeof(KimchiUserInput)) as KimchiUserInput).enabled = false;
-			(player.GetComponent(typeof(KimchiControl)) as KimchiControl).Move(0,0, false, false, false, false, false, false, false, 0);
+			player.GetComponent<KimchiUserInput>().enabled = false;
+			player.GetComponent<KimchiControl>().Move(0,0, false, false, false, false, false, false, false, 0);
 
 			//Flip to face Kimcho
-			KimchiControl control = player.GetComponent(typeof(KimchiControl)) as KimchiControl;
+			KimchiControl control = player.GetComponent<KimchiControl>();
 			// Turn only when both face the same way and the player is not boxed. For example, both
 			// face right with the dog to the player's right.
 			if (control.facingRight && facingRight && control.currentBaseState.nameHash != KimchiControl.boxedState) {
@@ -209,7 +209,7 @@ public class Doberman : Enemy {
 
 			// Attacked state
 			if (currentBaseState.nameHash == dobermanAttackStuntState) {
-			(player.GetComponent(typeof(KimchiControl)) as KimchiControl).persecuted = true;
+			player.GetComponent<KimchiControl>().persecuted = true;
 			Debug.Log ("In attackstunt");
 			if (bark) {
 				StartCoroutine(kimchiHealth.Seen());

@@ -37,7 +37,7 @@ public class DobermanAI : MonoBehaviour
     public bool fliped;
 
     public virtual void  Start (){
-		anim = GetComponent(typeof(Animator)) as Animator;
+		anim = GetComponent<Animator>();
 		player = GameObject.FindGameObjectWithTag ("Player");
 		
 		// Halfway between the two waypoints, e.g. 2 and 10 give 6. Needs at least two waypoints.
@@ -53,7 +53,7 @@ public class DobermanAI : MonoBehaviour
 		hit = Physics2D.Linecast (transform.position, lineOfSight.position, (int)whatIsPlayer);
 
 		if (currentBaseState.nameHash == dobermanWalkState) {
-			(player.GetComponent(typeof(KimchiControl)) as KimchiControl).persecuted = false;
+			player.GetComponent<KimchiControl>().persecuted = false;
 
 			anim.SetBool("Walk", false);
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
@@ -104,7 +104,7 @@ public class DobermanAI : MonoBehaviour
 		if (currentBaseState.nameHash == dobermanRunState) {
 			anim.SetBool ("Run", false);
 			anim.SetBool ("Stunt", false);
-			(player.GetComponent(typeof(KimchiControl)) as KimchiControl).persecuted = true;
+			player.GetComponent<KimchiControl>().persecuted = true;
 
 			float h = Mathf.Sign (player.transform.position.x - transform.position.x);
 			float hh = new Vector2(h * chaseSpeed, GetComponent<Rigidbody2D>().velocity.y).x;
@@ -113,18 +113,18 @@ public class DobermanAI : MonoBehaviour
 			GetComponent<Rigidbody2D>().velocity = apple;
 			if (bark == true) {
 				anim.SetBool("Bark", true);
-			} else if ((player.GetComponent(typeof(KimchiControl)) as KimchiControl).currentBaseState.nameHash == KimchiControl.boxedState && Mathf.Abs (transform.position.x - player.transform.position.x) < 2){
+			} else if (player.GetComponent<KimchiControl>().currentBaseState.nameHash == KimchiControl.boxedState && Mathf.Abs (transform.position.x - player.transform.position.x) < 2){
 				anim.SetBool ("Bark", true);
 			} else if (Mathf.Abs (transform.position.x - midPoint) >= maxDistanceToPatrolPoint || Mathf.Abs (transform.position.x - player.transform.position.x) >= maxDistanceToPlayer) {
 				Flip ();
 				anim.SetBool ("Walk", true);
-			} else if (((player.GetComponent(typeof(Animator))as Animator).GetCurrentAnimatorStateInfo(0)).nameHash == KimchiControl.climbJumpState){
+			} else if (player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).nameHash == KimchiControl.climbJumpState){
 				Flip ();
 				anim.SetBool ("Walk", true);
-			} else if ((player.GetComponent(typeof(KimchiControl))as KimchiControl).climbHang){
+			} else if (player.GetComponent<KimchiControl>().climbHang){
 				Flip ();
 				anim.SetBool ("Walk", true);
-			} else if ((player.GetComponent(typeof(KimchiControl))as KimchiControl).grounded && player.transform.position.y > transform.position.y){
+			} else if (player.GetComponent<KimchiControl>().grounded && player.transform.position.y > transform.position.y){
 				Flip();
 				anim.SetBool ("Walk", true);
 			} else {
@@ -139,9 +139,9 @@ public class DobermanAI : MonoBehaviour
 		}
 		if (currentBaseState.nameHash == dobermanBarkState) {
 			anim.SetBool ("Bark", false);
-			(player.GetComponent(typeof(KimchiUserInput))as KimchiUserInput).enabled = false;
-			(player.GetComponent(typeof(KimchiControl))as KimchiControl).Move (0,0,false,false,false,false,false,false,false,0);
-			KimchiControl playerControl = (player.GetComponent(typeof(KimchiControl)) as KimchiControl);
+			player.GetComponent<KimchiUserInput>().enabled = false;
+			player.GetComponent<KimchiControl>().Move (0,0,false,false,false,false,false,false,false,0);
+			KimchiControl playerControl = player.GetComponent<KimchiControl>();
 			// When dog and player face the same way, turn the dog toward the player, unless the
 			// player is boxed.
 			if (playerControl.facingRight && facingRight && (playerControl.currentBaseState.nameHash != KimchiControl.boxedState) && transform.position.x - player.transform.position.x > 0)

@@ -26,7 +26,7 @@ public class DogAI : MonoBehaviour
     public float maxDistance = 12;
 
     public virtual void  Start (){
-		anim = GetComponent(typeof(Animator)) as Animator;
+		anim = GetComponent<Animator>();
 		// Every layer except Enemy, so colliders on the Enemy layer never block the line of sight.
 		layerMask = 1 << LayerMask.NameToLayer ("Enemy");
 		layerMask = ~layerMask;

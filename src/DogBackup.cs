@@ -31,7 +31,7 @@ public class DogBackup : MonoBehaviour
     public RaycastHit2D hit;
 
     public virtual void  Start (){
-		anim = GetComponent(typeof(Animator)) as Animator;
+		anim = GetComponent<Animator>();
 		player = GameObject.FindGameObjectWithTag ("Player");
 		
 		// Halfway between waypoints 1 and 0, e.g. 4 and 12 give 8. Needs at least two waypoints.
@@ -46,7 +46,7 @@ public class DogBackup : MonoBehaviour
 		hit = Physics2D.Linecast (transform.position, lineOfSight.position, (int)whatIsPlayer);
 		
 		if (currentBaseState.nameHash == dobermanWalkState) {
-			(player.GetComponent(typeof(KimchiControl)) as KimchiControl).persecuted = false;
+			player.GetComponent<KimchiControl>().persecuted = false;
 
 			anim.SetBool("Walk", false);
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
@@ -81,7 +81,7 @@ public class DogBackup : MonoBehaviour
 		}
 		if (currentBaseState.nameHash == dobermanRunState) {
 			anim.SetBool ("Run", false);
-			(player.GetComponent(typeof(KimchiControl)) as KimchiControl).persecuted = true;
+			player.GetComponent<KimchiControl>().persecuted = true;
 			
 			float h = Mathf.Sign (player.transform.position.x - transform.position.x);
 			float hh = new Vector2(h * chaseSpeed, GetComponent<Rigidbody2D>().velocity.y).x;
@@ -89,11 +89,11 @@ public class DogBackup : MonoBehaviour
 			apple.x = hh;
 			GetComponent<Rigidbody2D>().velocity = apple;
 			Debug.Log("distance" + Mathf.Abs (player.transform.position.x - transform.position.x));
-			Debug.Log("kimchi state: " + (player.GetComponent(typeof(KimchiControl)) as KimchiControl).currentBaseState);
+			Debug.Log("kimchi state: " + player.GetComponent<KimchiControl>().currentBaseState);
 
 			if (bark == true) {
 				anim.SetBool("Bark", true);
-			} else if ((player.GetComponent(typeof(KimchiControl)) as KimchiControl).currentBaseState.nameHash == KimchiControl.boxedState && Mathf.Abs (transform.position.x - player.transform.position.x) < 2){
+			} else if (player.GetComponent<KimchiControl>().currentBaseState.nameHash == KimchiControl.boxedState && Mathf.Abs (transform.position.x - player.transform.position.x) < 2){
 				anim.SetBool ("Bark", true);
 			} else if (Mathf.Abs (transform.position.x - midPoint) >= maxDistanceToPatrolPoint || Mathf.Abs (transform.position.x - player.transform.position.x) >= maxDistanceToPlayer) {
 				Flip();
@@ -104,8 +104,8 @@ public class DogBackup : MonoBehaviour
 		// Player input is disabled and movement zeroed on every step spent in Bark.
 		if (currentBaseState.nameHash == dobermanBarkState) {
 			anim.SetBool ("Bark", false);
-			(player.GetComponent(typeof(KimchiUserInput))as KimchiUserInput).enabled = false;
-			(player.GetComponent(typeof(KimchiControl))as KimchiControl).Move (0,0,false,false,false,false,false,false,false,0);
+			player.GetComponent<KimchiUserInput>().enabled = false;
+			player.GetComponent<KimchiControl>().Move (0,0,false,false,false,false,false,false,false,0);
 		}
 
 		

@@ -19,7 +19,7 @@ public class EnemyHealth : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Setting up references.
-		anim = GetComponent(typeof(Animator)) as Animator;
+		anim = GetComponent<Animator>();
 		// Setting the current health when the enemy first spawns.
 		currentHealth = startingHealth;
 

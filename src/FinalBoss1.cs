@@ -57,9 +57,9 @@ public class FinalBoss1 : MonoBehaviour
 	// Start is called before the first frame update
 	public virtual void Start ()
 	{
-		anim = (Animator)GetComponent (typeof(Animator));
+		anim = GetComponent<Animator>();
 		player = GameObject.FindGameObjectWithTag ("Player");
-		crowBoxCollider = (BoxCollider2D)GetComponent (typeof(BoxCollider2D));
+		crowBoxCollider = GetComponent<BoxCollider2D>();
 	}
 
 	public virtual void FixedUpdate ()

@@ -35,7 +35,7 @@ public class FinalBossMoleAI : MonoBehaviour
 	// Start is called before the first frame update
 	public virtual void Start ()
 	{
-		anim = (Animator)GetComponent (typeof(Animator));
+		anim = GetComponent<Animator>();
 		// The object needs at least two BoxCollider2D; only the first two are toggled.
 		colls = GetComponents<BoxCollider2D> ();
 		coll1 = colls [0];

@@ -23,7 +23,7 @@ public class FishboneTest : MonoBehaviour{
 		if (Input.GetButtonDown("Jump"))
 		{
 			// Jump marks this id collected, and it is removed on the next load of the level.
-			GameManager.gameManager.fishboneState[id] = true;;
+			GameManager.gameManager.fishboneState[id] = true;
 
 		}
 	}

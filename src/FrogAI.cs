@@ -29,7 +29,7 @@ public class FrogAI : MonoBehaviour
 	// Start is called before the first frame update
 	public virtual void Start ()
 	{
-		anim = (Animator)GetComponent (typeof(Animator));
+		anim = GetComponent<Animator>();
 		delayTime += Time.deltaTime;
 	}
 

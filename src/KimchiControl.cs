@@ -196,13 +196,13 @@ public class KimchiControl : MonoBehaviour
 	private bool oneTime3 = true;
 	
 	public void  Start (){
-		anim = GetComponent(typeof(Animator)) as Animator;
-		kimchiSprite = GetComponent(typeof(SpriteRenderer)) as SpriteRenderer;
+		anim = GetComponent<Animator>();
+		kimchiSprite = GetComponent<SpriteRenderer>();
 		
-		KimchiBoxCollider= GetComponent(typeof(BoxCollider2D)) as BoxCollider2D;
+		KimchiBoxCollider= GetComponent<BoxCollider2D>();
 		
-		KimchiCircleCollider= GetComponent(typeof(CircleCollider2D)) as CircleCollider2D;
-		dragJoint = GetComponent("SpringJoint2D") as SpringJoint2D;
+		KimchiCircleCollider= GetComponent<CircleCollider2D>();
+		dragJoint = GetComponent<SpringJoint2D>();
 		
 		// Start resets the time scale because a free fall in a previous scene may have left it
 		// slowed.
@@ -1175,7 +1175,7 @@ public class KimchiControl : MonoBehaviour
 				Time.timeScale = slowMotionSpeed;
 				Time.fixedDeltaTime = slowMotionSpeed * 0.02f;
 				
-				(backgroundMusic.GetComponent(typeof(BackgroundMusic)) as BackgroundMusic).factor = 0.7f;
+				backgroundMusic.GetComponent<BackgroundMusic>().factor = 0.7f;
 				oneTime = false;
 			}
 			
@@ -1187,11 +1187,11 @@ public class KimchiControl : MonoBehaviour
 			// KimchiHealth.FreeFall is called at most once per fall, on touching ground or after
 			// the 0.2 timer, whichever comes first.
 			if(grounded && oneTime2){
-				(GetComponent(typeof(KimchiHealth)) as KimchiHealth).FreeFall();
+				GetComponent<KimchiHealth>().FreeFall();
 				oneTime2 = false;
 			}
 			else if(freeFallTime > 0.2f && oneTime2){
-				(GetComponent(typeof(KimchiHealth)) as KimchiHealth).FreeFall();
+				GetComponent<KimchiHealth>().FreeFall();
 				oneTime2 = false;
 			}
 			
@@ -1279,7 +1279,7 @@ public class KimchiControl : MonoBehaviour
 					
 					jumpDust = Instantiate(DustJump,new Vector3(this.transform.position.x - 0.27f,this.transform.position.y-0.47f,this.transform.position.z),this.transform.rotation) as GameObject;
 					
-					(jumpDust.GetComponent(typeof(FlipGO)) as FlipGO).FlipGameObject();
+					jumpDust.GetComponent<FlipGO>().FlipGameObject();
 				}
 			}
 			
@@ -1323,14 +1323,14 @@ public class KimchiControl : MonoBehaviour
 			Time.fixedDeltaTime = 0.02f;
 			
 			
-			(GetComponent<KimchiUserInput>()).enabled = false;
+			GetComponent<KimchiUserInput>().enabled = false;
 			this.gameObject.layer =14;
 			
 			// FreeFall is called here only if all three flags are still set, that is only when the
 			// free-fall state never ran. A death after a free fall therefore does not report it
 			// twice.
 			if(oneTime3 && oneTime && oneTime2){
-				(GetComponent(typeof(KimchiHealth)) as KimchiHealth).FreeFall();
+				GetComponent<KimchiHealth>().FreeFall();
 				oneTime3 = false;
 			}
 			
@@ -1416,7 +1416,7 @@ public class KimchiControl : MonoBehaviour
 				
 				runDust = Instantiate(DustRun, new Vector3(this.transform.position.x - 0.64f,this.transform.position.y - 0.39f,this.transform.position.z),this.transform.rotation) as GameObject;
 				
-				(runDust.GetComponent(typeof(FlipGO)) as FlipGO).FlipGameObject();
+				runDust.GetComponent<FlipGO>().FlipGameObject();
 			}
 		}
 	}
@@ -1430,7 +1430,7 @@ public class KimchiControl : MonoBehaviour
 			leftHidePoint = other.transform.Find("leftHidePoint").position;
 			rightHidePoint = other.transform.Find("rightHidePoint").position;
 			
-			bushAnimator = other.gameObject.GetComponent(typeof(Animator)) as Animator; 
+			bushAnimator = other.gameObject.GetComponent<Animator>(); 
 			hideZone = true;
 		}
 		

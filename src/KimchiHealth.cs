@@ -37,8 +37,8 @@ public class KimchiHealth : MonoBehaviour
 
 	public virtual void Start ()
 	{
-		kimchiControl = (KimchiControl)GetComponent(typeof(KimchiControl));
-		anim = (Animator)GetComponent(typeof(Animator));
+		kimchiControl = GetComponent<KimchiControl>();
+		anim = GetComponent<Animator>();
 
 		// Scene indices 4 to 8 map to the checkpoints of levels 1 to 5. Any other scene keeps the
 		// position set in the scene. Only x and y are replaced; z is kept.
@@ -100,8 +100,8 @@ public class KimchiHealth : MonoBehaviour
 			break;
 		}
 
-		((Animator)((Component)hudCanvas).GetComponent(typeof(Animator))).SetTrigger("FadeIn");
-		catSprite = (SpriteRenderer)gameObject.GetComponent(typeof(SpriteRenderer));
+		hudCanvas.GetComponent<Animator>().SetTrigger("FadeIn");
+		catSprite = gameObject.GetComponent<SpriteRenderer>();
 		// The flash loop toggles the sprite off and on, taking 2 * flashDelay per flash, so it
 		// spans the damage cooldown. For example, 2 / 0.1 / 2 gives 10 flashes in 2 seconds.
 		numTimes = (int)(repeatDamagePeriod / flashDelay / 2);
@@ -110,10 +110,10 @@ public class KimchiHealth : MonoBehaviour
 	public virtual void Update ()
 	{
 		if (damaged) {
-			((Graphic)damageImage).color = flashColor;
-			StartCoroutine_Auto(FlashSprite());
+			damageImage.color = flashColor;
+			StartCoroutine(FlashSprite());
 		}
-		else ((Graphic)damageImage).color = Color.Lerp(((Graphic)damageImage).color, Color.clear, flashSpeed * Time.deltaTime);
+		else damageImage.color = Color.Lerp(damageImage.color, Color.clear, flashSpeed * Time.deltaTime);
 		// The flag is cleared every frame, so one hit sets the red overlay and starts FlashSprite
 		// once. Later frames fade the overlay back to clear at flashSpeed.
 		damaged = false;
@@ -123,13 +123,13 @@ public class KimchiHealth : MonoBehaviour
 	{
 		if (coll.gameObject.tag == "Hole"){
 			GameManager.gameManager.lives = GameManager.gameManager.lives - 1;
-			((Behaviour)(KimchiUserInput)GetComponent(typeof(KimchiUserInput))).enabled = false;
+			GetComponent<KimchiUserInput>().enabled = false;
 			if (!(GameManager.gameManager.lives < 1)){
 				// The music volume is stored before the restart.
-				GameManager.gameManager.volumeBeforeDeath = ((AudioSource)(GameObject.Find("BackgroundMusic")).GetComponent(typeof(AudioSource))).volume;
-				StartCoroutine_Auto(GameManager.gameManager.RestartLevel());
+				GameManager.gameManager.volumeBeforeDeath = GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume;
+				StartCoroutine(GameManager.gameManager.RestartLevel());
 			}
-			else if (!isDead) StartCoroutine_Auto(Death());
+			else if (!isDead) StartCoroutine(Death());
 		}
 		
 		// In either boxed state the poop hit is ignored entirely and the poop is not destroyed.
@@ -170,10 +170,10 @@ public class KimchiHealth : MonoBehaviour
 		// Input is disabled only after this pause, while the trigger handlers have already stopped
 		// the cat.
 		yield return new WaitForSeconds(2);
-		((Behaviour)(KimchiUserInput)GetComponent(typeof(KimchiUserInput))).enabled = false;
+		GetComponent<KimchiUserInput>().enabled = false;
 		if (!(GameManager.gameManager.lives < 1)){
-			GameManager.gameManager.volumeBeforeDeath = ((AudioSource)(GameObject.Find("BackgroundMusic")).GetComponent(typeof(AudioSource))).volume;
-			StartCoroutine_Auto(GameManager.gameManager.RestartLevel());
+			GameManager.gameManager.volumeBeforeDeath = GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume;
+			StartCoroutine(GameManager.gameManager.RestartLevel());
 		}
 		else SeenDeath();
 	}
@@ -204,18 +204,18 @@ public class KimchiHealth : MonoBehaviour
 		
 		// While boxed, including the level 5 box states, the laser does not detect the cat.
 		if (other.gameObject.tag == "Laser" && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedState && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedInvState && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedL5State && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedL5InvState && !seen) {	
-			((Behaviour)other.gameObject.GetComponent<PolygonCollider2D>()).enabled = false;
-			((Behaviour)other.gameObject.GetComponentInParent<Animator>()).enabled = false;
-			((Behaviour)(KimchiUserInput)GetComponent(typeof(KimchiUserInput))).enabled = false;
+			other.gameObject.GetComponent<PolygonCollider2D>().enabled = false;
+			other.gameObject.GetComponentInParent<Animator>().enabled = false;
+			GetComponent<KimchiUserInput>().enabled = false;
 			// The horizontal velocity is zeroed and Move is sent all-neutral input, so the cat
 			// halts where it was spotted.
 			var xStop = 0;
-			var velocity = ((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).velocity;
+			var velocity = GetComponent<Rigidbody2D>().velocity;
 			velocity.x = xStop;
-			((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).velocity = velocity;
+			GetComponent<Rigidbody2D>().velocity = velocity;
 
-			((KimchiControl)GetComponent(typeof(KimchiControl))).Move(0, 0, false, false, false, false, false, false, false, 0);
-			StartCoroutine_Auto(Seen());
+			GetComponent<KimchiControl>().Move(0, 0, false, false, false, false, false, false, false, 0);
+			StartCoroutine(Seen());
 			// This stops OnTriggerStay2D from starting Seen again on every physics step while the
 			// cat remains inside the laser.
 			seen = true;
@@ -225,26 +225,26 @@ public class KimchiHealth : MonoBehaviour
 	public virtual void OnTriggerEnter2D (Collider2D other)
 	{
 		if (other.gameObject.tag == "Laser" && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedState && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedInvState && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedL5State && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedL5InvState){	
-			((Behaviour)other.gameObject.GetComponent<PolygonCollider2D>()).enabled = false;
-			((Behaviour)other.gameObject.GetComponentInParent<Animator>()).enabled = false;
-			((Behaviour)(KimchiUserInput)GetComponent(typeof(KimchiUserInput))).enabled = false;
+			other.gameObject.GetComponent<PolygonCollider2D>().enabled = false;
+			other.gameObject.GetComponentInParent<Animator>().enabled = false;
+			GetComponent<KimchiUserInput>().enabled = false;
 			var xStop = 0;
-			var velocity = ((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).velocity;
+			var velocity = GetComponent<Rigidbody2D>().velocity;
 			velocity.x = xStop;
-			((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).velocity = velocity;
+			GetComponent<Rigidbody2D>().velocity = velocity;
 
-			((KimchiControl)GetComponent(typeof(KimchiControl))).Move(0, 0, false, false, false, false, false, false, false, 0);
-			StartCoroutine_Auto(Seen());
+			GetComponent<KimchiControl>().Move(0, 0, false, false, false, false, false, false, false, 0);
+			StartCoroutine(Seen());
 		}
 		else if (other.gameObject.tag == "Focus") {
-			((Behaviour)(KimchiUserInput)GetComponent(typeof(KimchiUserInput))).enabled = false;
+			GetComponent<KimchiUserInput>().enabled = false;
 			var xStop = 0;
-			var velocity = ((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).velocity;
+			var velocity = GetComponent<Rigidbody2D>().velocity;
 			velocity.x = xStop;
-			((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).velocity = velocity;
+			GetComponent<Rigidbody2D>().velocity = velocity;
 
-			((KimchiControl)GetComponent(typeof(KimchiControl))).Move(0, 0, false, false, false, false, false, false, false, 0);
-			StartCoroutine_Auto(Seen());
+			GetComponent<KimchiControl>().Move(0, 0, false, false, false, false, false, false, false, 0);
+			StartCoroutine(Seen());
 		}
 	}
 
@@ -261,8 +261,8 @@ public class KimchiHealth : MonoBehaviour
 		if (!(GameManager.gameManager.lives >= 1)){
 			damaged = false;
 			anim.SetBool("IsDead", true);
-			if (kimchiControl.currentBaseState.nameHash == KimchiControl.climbState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbJumpState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbHangState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbHorizontalPreState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbVerticalPreState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbHorizontalLoopState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbVerticalLoopState ) StartCoroutine_Auto(ClimbingDeath());
-			else StartCoroutine_Auto(Death());
+			if (kimchiControl.currentBaseState.nameHash == KimchiControl.climbState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbJumpState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbHangState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbHorizontalPreState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbVerticalPreState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbHorizontalLoopState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbVerticalLoopState ) StartCoroutine(ClimbingDeath());
+			else StartCoroutine(Death());
 		}
 	}
 
@@ -297,7 +297,7 @@ public class KimchiHealth : MonoBehaviour
 		else {
 			// A laser beam that lands the fatal hit is switched off.
 			if (enemy.gameObject.tag == "LaserBeam") enemy.gameObject.SetActive(false);
-			StartCoroutine_Auto(Death());
+			StartCoroutine(Death());
 		}
 	}
 
@@ -309,7 +309,7 @@ public class KimchiHealth : MonoBehaviour
 			FreeFallDeath();
 		}
 		else {
-			GameManager.gameManager.volumeBeforeDeath = ((AudioSource)(GameObject.Find("BackgroundMusic")).GetComponent(typeof(AudioSource))).volume;
+			GameManager.gameManager.volumeBeforeDeath = GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume;
 			// Reloads the current scene, which runs Start again and places the cat at the saved
 			// checkpoint.
 			Application.LoadLevelAsync(Application.loadedLevel);
@@ -326,9 +326,9 @@ public class KimchiHealth : MonoBehaviour
 			// restart, since a free fall may have changed them.
 			Time.timeScale = 1;
 			Time.fixedDeltaTime = 0.020f;
-			((KimchiControl)GetComponent(typeof(KimchiControl))).terminalVelocity = -6;
-			GameManager.gameManager.volumeBeforeDeath = ((AudioSource)(GameObject.Find("BackgroundMusic")).GetComponent(typeof(AudioSource))).volume;
-			StartCoroutine_Auto(GameManager.gameManager.RestartLevel());
+			GetComponent<KimchiControl>().terminalVelocity = -6;
+			GameManager.gameManager.volumeBeforeDeath = GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume;
+			StartCoroutine(GameManager.gameManager.RestartLevel());
 		}
 	}
 
@@ -355,7 +355,7 @@ public class KimchiHealth : MonoBehaviour
 	
 	public virtual void SetKinematicControl ()
 	{
-		((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).isKinematic = true;
+		GetComponent<Rigidbody2D>().isKinematic = true;
 	}
 	
 	public virtual IEnumerator Death ()
@@ -363,14 +363,14 @@ public class KimchiHealth : MonoBehaviour
 		isDead=true;
 		anim.SetBool("IsDead", isDead);
 		anim.SetTrigger("Die");
-		((Behaviour)((KimchiUserInput)GetComponent(typeof(KimchiUserInput)))).enabled = false;
-		((KimchiControl)(KimchiControl)GetComponent(typeof(KimchiControl))).Move(0, 0, false, false, false, false, false, false, false, 0);
+		GetComponent<KimchiUserInput>().enabled = false;
+		GetComponent<KimchiControl>().Move(0, 0, false, false, false, false, false, false, false, 0);
 		gameObject.layer = 19; //19 is InvalidLayer in inspector/tag manager.
-		((AudioSource)GameObject.Find("BackgroundMusic").GetComponent(typeof(AudioSource))).Stop();	
+		GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().Stop();	
 		// The 3 second wait lets the death animation play before the game over screen fades in.
 		yield return new WaitForSeconds(3);
-		((Behaviour)(Canvas)((Component)gameOverCanvas).GetComponent(typeof(Canvas))).enabled = true;
-		((Animator)((Component)gameOverCanvas).GetComponent(typeof(Animator))).SetTrigger("FadeIn");
+		gameOverCanvas.GetComponent<Canvas>().enabled = true;
+		gameOverCanvas.GetComponent<Animator>().SetTrigger("FadeIn");
 		// The cursor is shown so the game over screen can be used with the mouse.
 		Cursor.visible= true;
 	}
@@ -379,21 +379,21 @@ public class KimchiHealth : MonoBehaviour
 	{
 		// Death on being seen skips the animation and the wait and shows game over at once.
 		isDead=true;
-		((AudioSource)GameObject.Find("BackgroundMusic").GetComponent(typeof(AudioSource))).Stop();	
-		((Behaviour)(Canvas)((Component)gameOverCanvas).GetComponent(typeof(Canvas))).enabled = true;
-		((Animator)((Component)gameOverCanvas).GetComponent(typeof(Animator))).SetTrigger("FadeIn");
+		GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().Stop();	
+		gameOverCanvas.GetComponent<Canvas>().enabled = true;
+		gameOverCanvas.GetComponent<Animator>().SetTrigger("FadeIn");
 		Cursor.visible= true;
 	}
 	
 	public virtual void FreeFallDeath ()
 	{
-		((AudioSource)GameObject.Find("BackgroundMusic").GetComponent(typeof(AudioSource))).Stop();	
+		GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().Stop();	
 		Time.timeScale = 1;
 		Time.fixedDeltaTime = 0.020f;
 		gameObject.layer = 19; //19 is InvalidLayer in inspector/tag manager.
-		((Animator)((Component)hudCanvas).GetComponent(typeof(Animator))).SetTrigger("FadeOut");
-		((Behaviour)(Canvas)((Component)gameOverCanvas).GetComponent(typeof(Canvas))).enabled = true;
-		((Animator)((Component)gameOverCanvas).GetComponent(typeof(Animator))).SetTrigger("FadeIn");
+		hudCanvas.GetComponent<Animator>().SetTrigger("FadeOut");
+		gameOverCanvas.GetComponent<Canvas>().enabled = true;
+		gameOverCanvas.GetComponent<Animator>().SetTrigger("FadeIn");
 		Cursor.visible= true;
 	}
 	
@@ -403,16 +403,16 @@ public class KimchiHealth : MonoBehaviour
 		gameObject.layer = 19; //19 is InvalidLayer in inspector/tag manager.
 		anim.SetBool("ClimbExit", true);
 		kimchiControl.climbHang=false;
-		((Rigidbody2D)GetComponent<Rigidbody2D>()).gravityScale = 4;
+		GetComponent<Rigidbody2D>().gravityScale = 4;
 		kimchiControl.KimchiBoxCollider.size = new Vector2(0.73f, 1.06f);
 		kimchiControl.KimchiBoxCollider.offset = new Vector2(0.0455f, -0.01f);
 		// The animator speed is set back to 1 so the death animation plays at normal speed.
 		anim.speed = 1;
 		anim.SetTrigger("Die");
 		yield return new WaitForSeconds(2);
-		((AudioSource)GameObject.Find("BackgroundMusic").GetComponent<AudioSource>()).Stop();	
-		((Behaviour)(Canvas)((Component)gameOverCanvas).GetComponent(typeof(Canvas))).enabled = true;
-		((Animator)((Component)gameOverCanvas).GetComponent(typeof(Animator))).SetTrigger("FadeIn");
+		GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().Stop();	
+		gameOverCanvas.GetComponent<Canvas>().enabled = true;
+		gameOverCanvas.GetComponent<Animator>().SetTrigger("FadeIn");
 		Cursor.visible= true;
 	}
 }

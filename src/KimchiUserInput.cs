@@ -25,7 +25,7 @@ public class KimchiUserInput : MonoBehaviour
 
 	public virtual void Awake ()
 	{
-		kimchi = (KimchiControl)GetComponent(typeof(KimchiControl));
+		kimchi = GetComponent<KimchiControl>();
 	}
 	
 	public virtual void Update ()

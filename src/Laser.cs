@@ -11,7 +11,7 @@ public class Laser : MonoBehaviour
 	
 	public virtual void Start ()
 	{
-		laser = (LineRenderer)GetComponent(typeof(LineRenderer));
+		laser = GetComponent<LineRenderer>();
 	}
 	public virtual void Update ()
 	{

@@ -8,7 +8,7 @@ public class LivesManager: MonoBehaviour {
 	private Text text;
 
 	public virtual void Awake () {
-		text = (Text) this.GetComponent(typeof(Text));
+		text = this.GetComponent<Text>();
 	}
 
 	public virtual void Update () {

@@ -16,7 +16,7 @@ public class NPCDialogManager : MonoBehaviour {
 	public GameObject eventSystem;
 
 	public virtual void Awake() {
-		this.canvasGroup = (CanvasGroup) (this.GetComponentInChildren(typeof(CanvasGroup)));
+		this.canvasGroup = this.GetComponentInChildren<CanvasGroup>();
 		this.player = GameObject.FindGameObjectWithTag("Player");
 	}
 
@@ -27,17 +27,17 @@ public class NPCDialogManager : MonoBehaviour {
 		popUpButton.SetActive(false);
 
 		if(!this.menuOn) {
-			((KimchiUserInput) this.player.GetComponent(typeof(KimchiUserInput))).enabled = false;
-			((Rigidbody2D) this.player.GetComponent(typeof(Rigidbody2D))).velocity = new Vector2(0, ((Rigidbody2D) this.player.GetComponent(typeof(Rigidbody2D))).velocity.y);
-			((KimchiControl) this.player.GetComponent(typeof(KimchiControl))).Move(0, 0, false, false, false, false, false, false, false, 0);
+			this.player.GetComponent<KimchiUserInput>().enabled = false;
+			this.player.GetComponent<Rigidbody2D>().velocity = new Vector2(0, this.player.GetComponent<Rigidbody2D>().velocity.y);
+			this.player.GetComponent<KimchiControl>().Move(0, 0, false, false, false, false, false, false, false, 0);
 			this.canvasGroup.alpha = 1;
 			this.typer.StartCoroutine("TypeInTest", this.msg[this.randomIndex]);
 			this.menuOn = true;
 
-			((EventSystem) this.eventSystem.GetComponent(typeof(EventSystem))).SetSelectedGameObject(nextButton);
+			this.eventSystem.GetComponent<EventSystem>().SetSelectedGameObject(nextButton);
 
 		} else {
-			((KimchiUserInput) this.player.GetComponent(typeof(KimchiUserInput))).enabled = true;
+			this.player.GetComponent<KimchiUserInput>().enabled = true;
 			this.canvasGroup.alpha = 0;
 			this.typer.textComp.text = string.Empty;
 			this.menuOn = false;

@@ -43,9 +43,9 @@ public class NPCDialogManager_v2 : MonoBehaviour {
 
 	public virtual void ShowDialog() {
 		if(!menuOn) {
-			((KimchiUserInput) player.GetComponent(typeof(KimchiUserInput))).enabled = false;
-			((Rigidbody2D) player.GetComponent(typeof(Rigidbody2D))).velocity = new Vector2(0, ((Rigidbody2D) player.GetComponent(typeof(Rigidbody2D))).velocity.y);
-			((KimchiControl) player.GetComponent(typeof(KimchiControl))).Move(0, 0, false, false, false, false, false, false, false, 0);
+			player.GetComponent<KimchiUserInput>().enabled = false;
+			player.GetComponent<Rigidbody2D>().velocity = new Vector2(0, player.GetComponent<Rigidbody2D>().velocity.y);
+			player.GetComponent<KimchiControl>().Move(0, 0, false, false, false, false, false, false, false, 0);
 			canvasGroup.alpha = 1;
 			typer.StartCoroutine("TypeInTest", msg[randomIndex]);
 			menuOn = true;
@@ -56,7 +56,7 @@ public class NPCDialogManager_v2 : MonoBehaviour {
 				randomIndex++;
 			}			
 		} else {
-			((KimchiUserInput) player.GetComponent(typeof(KimchiUserInput))).enabled = true;
+			player.GetComponent<KimchiUserInput>().enabled = true;
 			canvasGroup.alpha = 0;
 			typer.textComp.text = string.Empty;
 			menuOn = false;

@@ -25,7 +25,7 @@ public class NormalMole : MonoBehaviour
 	// Start is called before the first frame update
 	public virtual void Start ()
 	{
-		anim = (Animator)GetComponent (typeof(Animator));
+		anim = GetComponent<Animator>();
 		coll = GetComponent<BoxCollider2D> ();
 		player = GameObject.FindWithTag ("Player");
 	}

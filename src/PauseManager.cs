@@ -14,7 +14,7 @@ public class PauseManager : MonoBehaviour {
 	private bool inputWasDisabled;
 
 	public virtual void Start () {
-		this.canvas = (Canvas) this.GetComponent(typeof(Canvas));
+		this.canvas = this.GetComponent<Canvas>();
 		this.userInput = GameObject.FindGameObjectWithTag("Player").GetComponent<KimchiUserInput>();
 		this.music = GameObject.Find("BackgroundMusic").GetComponent<AudioSource>();
 	}
@@ -83,7 +83,7 @@ public class PauseManager : MonoBehaviour {
 	}
 
 	public virtual void PlayFx() {
-		((AudioSource) this.GetComponent(typeof(AudioSource))).PlayOneShot(this.selectFX);
+		this.GetComponent<AudioSource>().PlayOneShot(this.selectFX);
 	}
 
 	public virtual void Main () {}

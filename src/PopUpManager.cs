@@ -13,14 +13,14 @@ public class PopUpManager : MonoBehaviour {
 
 	public virtual void OnTriggerEnter2D (Collider2D other) {
 		if (other.gameObject.tag == "Player")	{
-			((EventSystem) this.eventSystem.GetComponent(typeof(EventSystem))).SetSelectedGameObject(popUpButton);
+			this.eventSystem.GetComponent<EventSystem>().SetSelectedGameObject(popUpButton);
 			popUpButton.active = true;
 		}
 	}
 
 	public virtual void OnTriggerExit2D (Collider2D other) {
 		if (other.gameObject.tag == "Player")	{
-			((EventSystem) this.eventSystem.GetComponent(typeof(EventSystem))).SetSelectedGameObject(null);
+			this.eventSystem.GetComponent<EventSystem>().SetSelectedGameObject(null);
 			popUpButton.active = false;
 		}
 	}

@@ -15,7 +15,7 @@ public class RetryPianoGameManager : MonoBehaviour {
 	private AsyncOperation async;
 
 	public virtual void Start () {
-		this.canvas = (Canvas) this.GetComponent(typeof(Canvas));
+		this.canvas = this.GetComponent<Canvas>();
 	}
 
 	public virtual void SetSelectedYesButton() {
@@ -35,7 +35,7 @@ public class RetryPianoGameManager : MonoBehaviour {
 	}
 
 	public virtual void PlayFx() {
-		((AudioSource) this.GetComponent(typeof(AudioSource))).PlayOneShot(this.selectFX);
+		this.GetComponent<AudioSource>().PlayOneShot(this.selectFX);
 	}
 
 	public virtual void Main () {}

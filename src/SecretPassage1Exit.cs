@@ -15,7 +15,7 @@ public class SecretPassage1Exit : MonoBehaviour{
 		// Child sprites are gathered once here, so sprites added later are never toggled.
 		passageSprites = GetComponentsInChildren(typeof(SpriteRenderer));
 		cage = GameObject.Find("Cage");
-		zoomScript = (ZoomIn) GameObject.Find ("ZoomInSecretPassage").GetComponent("ZoomIn");
+		zoomScript = GameObject.Find ("ZoomInSecretPassage").GetComponent<ZoomIn>();
 		meow_sounds = GameObject.Find ("meow_sounds");
 	}
 
@@ -56,7 +56,7 @@ public class SecretPassage1Exit : MonoBehaviour{
 			}
 
 			if (cage) {
-				SpriteRenderer sr = (SpriteRenderer)cage.GetComponent(typeof (SpriteRenderer));
+				SpriteRenderer sr = cage.GetComponent<SpriteRenderer>();
 				sr.enabled = true;
 				catNameCanvas.enabled = true;
 			}
@@ -67,7 +67,7 @@ public class SecretPassage1Exit : MonoBehaviour{
 			}
 
 			if (cage) {
-				SpriteRenderer sr = (SpriteRenderer)cage.GetComponent(typeof (SpriteRenderer));
+				SpriteRenderer sr = cage.GetComponent<SpriteRenderer>();
 				sr.enabled = false;
 				catNameCanvas.enabled = false;
 			}

@@ -15,7 +15,7 @@ public class SecretPassage2Exits : MonoBehaviour{
 		// Start replaces any inspector value of cage with the object named "Cage", or null when
 		// none exists.
 		cage = GameObject.Find("Cage");
-		zoomScript = (ZoomInOut) GameObject.Find ("ZoomInOutSecretPassage").GetComponent("ZoomInOut");
+		zoomScript = GameObject.Find ("ZoomInOutSecretPassage").GetComponent<ZoomInOut>();
 	}
 	
 	// Update is called once per frame
@@ -55,7 +55,7 @@ public class SecretPassage2Exits : MonoBehaviour{
 			}
 
 			if (cage) {
-				SpriteRenderer sr = (SpriteRenderer)cage.GetComponent(typeof (SpriteRenderer));
+				SpriteRenderer sr = cage.GetComponent<SpriteRenderer>();
 				sr.enabled = true;
 				catNameCanvas.enabled = true;
 			}
@@ -66,7 +66,7 @@ public class SecretPassage2Exits : MonoBehaviour{
 			}
 
 			if (cage) {
-				SpriteRenderer sr = (SpriteRenderer)cage.GetComponent(typeof (SpriteRenderer));
+				SpriteRenderer sr = cage.GetComponent<SpriteRenderer>();
 				sr.enabled = false;
 				catNameCanvas.enabled = false;
 			}

@@ -18,7 +18,7 @@ public class SewerTop : MonoBehaviour{
 			AudioSource.PlayClipAtPoint(sewerFx, transform.position);
 			Destroy(coll.gameObject);
 			Destroy(this.gameObject);
-			SpriteRenderer sr = (SpriteRenderer) openSewer.GetComponent(typeof (SpriteRenderer));
+			SpriteRenderer sr = openSewer.GetComponent<SpriteRenderer>();
 			sr.enabled = true;
 
 		}

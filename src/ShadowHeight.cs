@@ -15,15 +15,15 @@ public class ShadowHeight : MonoBehaviour{
 	
 	// Use this for initialization
 	public virtual void  Start (){
-		spriteRenderer = (SpriteRenderer)GetComponent (typeof(SpriteRenderer));
-		kimchiControl = (KimchiControl)player.GetComponent (typeof(KimchiControl));;
+		spriteRenderer = GetComponent<SpriteRenderer>();
+		kimchiControl = player.GetComponent<KimchiControl>();
 	}
 	
 	// Update is called once per frame
 	public virtual void  Update (){
 		
 		// The sprite is copied every frame so the shadow follows the player's animation.
-		spriteRenderer.sprite = ((SpriteRenderer)player.GetComponent (typeof(SpriteRenderer))).sprite;
+		spriteRenderer.sprite = player.GetComponent<SpriteRenderer>().sprite;
 
 		// Shown only while grounded, placed 0.63 units below the player and mirrored by the
 		// player's scale. This runs in edit mode too.

@@ -14,8 +14,8 @@ public class ShadowLevel3 : MonoBehaviour{
 
 	// Use this for initialization
 	public virtual void  Start (){
-		spriteRenderer = (SpriteRenderer)GetComponent (typeof(SpriteRenderer));
-		kimchiControl = (KimchiControl)player.GetComponent (typeof(KimchiControl));;
+		spriteRenderer = GetComponent<SpriteRenderer>();
+		kimchiControl = player.GetComponent<KimchiControl>();
 	}
 
 	// Update is called once per frame

@@ -25,7 +25,7 @@ public class ShadowRaycast : MonoBehaviour{
 
 	// Use this for initialization
 	public virtual void  Start (){
-		spriteRenderer = (SpriteRenderer)GetComponent (typeof(SpriteRenderer));
+		spriteRenderer = GetComponent<SpriteRenderer>();
 	}
 
 	// Update is called once per frame

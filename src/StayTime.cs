@@ -40,8 +40,8 @@ public class StayTime : MonoBehaviour{
 	/// Must be started as a coroutine; it destroys this object two seconds after playing.
 	/// </summary>
 	public virtual IEnumerator PlayClip (){
-		( ( AudioSource ) GetComponent ( typeof ( AudioSource ) ) ).clip = tikaClip;
-		( ( AudioSource ) GetComponent ( typeof ( AudioSource ) ) ).Play ();
+		GetComponent<AudioSource>().clip = tikaClip;
+		GetComponent<AudioSource>().Play ();
 		
 		yield return new WaitForSeconds(2);
 		Destroy(this.gameObject);
