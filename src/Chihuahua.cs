@@ -53,11 +53,7 @@ public class Chihuahua : Enemy {
 	        Vector2 velocity = GetComponent<Rigidbody2D>().velocity;
 	        moveDir = wayPoints[currentWayPoint].position.x - transform.position.x;
 			// Only x is driven; y keeps the body's current fall speed.
-			velocity = new Vector2(Mathf.Sign(moveDir)*patrolSpeed, GetComponent<Rigidbody2D>().velocity.y);
-	        float patrolVelocityX = velocity.x;
-
-			velocity = GetComponent<Rigidbody2D>().velocity;
- 			velocity.x = patrolVelocityX;
+			velocity.x = Mathf.Sign(moveDir)*patrolSpeed;
  			GetComponent<Rigidbody2D>().velocity = velocity;
 			
 			// Order sets priority: a touch beats an attack, and an attack beats sight.
@@ -105,9 +101,8 @@ public class Chihuahua : Enemy {
 	        anim.SetBool("Run", false);
 	        anim.SetBool("Stunt", false);
 			float direction = Mathf.Sign(player.transform.position.x - transform.position.x);
-			float chaseVelocityX = new Vector2(direction*chaseSpeed, GetComponent<Rigidbody2D>().velocity.y).x;
 			Vector2 chaseVelocity = GetComponent<Rigidbody2D>().velocity;
- 			chaseVelocity.x = chaseVelocityX;
+ 			chaseVelocity.x = direction*chaseSpeed;
 
  			GetComponent<Rigidbody2D>().velocity = chaseVelocity;
 

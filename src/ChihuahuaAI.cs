@@ -61,7 +61,7 @@ public class ChihuahuaAI : MonoBehaviour
 			anim.SetBool ("Walk", false);
 			Vector2 velocity = GetComponent <Rigidbody2D> ().velocity;
 			float xDistanceToWaypoint = wayPoints [currentWayPoint].position.x - transform.position.x;
-			velocity = new Vector2 (Mathf.Sign (xDistanceToWaypoint) * patrolSpeed, GetComponent<Rigidbody2D> ().velocity.y);
+			velocity.x = Mathf.Sign (xDistanceToWaypoint) * patrolSpeed;
 			GetComponent<Rigidbody2D> ().velocity = velocity;
 			// This order sets priority: bark, then the attacked stun, then starting a chase.
 			if (bark) {
@@ -112,7 +112,7 @@ public class ChihuahuaAI : MonoBehaviour
 			var sign = Mathf.Sign (player.transform.position.x - transform.position.x);
 			Vector2 velocity = GetComponent <Rigidbody2D> ().velocity;
 			// Only x is set; y keeps its current value.
-			velocity.x = new Vector2 (sign * chaseSpeed, GetComponent <Rigidbody2D> ().velocity.y).x;
+			velocity.x = sign * chaseSpeed;
 			GetComponent <Rigidbody2D> ().velocity = velocity;
 			if (bark) {
 				anim.SetBool ("Bark", true);

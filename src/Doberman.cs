@@ -66,7 +66,7 @@ public class Doberman : Enemy {
 			float target = wayPoints [currentWayPoint].position.x - this.transform.position.x;
 			// Only the sign of the offset is used, so speed stays patrolSpeed at any distance.
 			// Vertical velocity is kept so gravity still applies.
-			targetVelocity = new Vector2 (Mathf.Sign(target) * patrolSpeed, this.GetComponent<Rigidbody2D> ().velocity.y);
+			targetVelocity.x = Mathf.Sign(target) * patrolSpeed;
 
 			this.GetComponent<Rigidbody2D>().velocity = targetVelocity;
 
@@ -123,9 +123,8 @@ public class Doberman : Enemy {
 
 			player.GetComponent<KimchiControl>().persecuted = true;
 			float direction = Mathf.Sign (player.transform.position.x - transform.position.x);
-			float newVelx = new Vector2 (direction * chaseSpeed, GetComponent<Rigidbody2D> ().velocity.y).x;
 			Vector2 newVel = GetComponent<Rigidbody2D> ().velocity;
-			newVel.x = newVelx;
+			newVel.x = direction * chaseSpeed;
 			GetComponent<Rigidbody2D> ().velocity = newVel;
 			
 			// Check if kimcho has touched us and switch to bark state

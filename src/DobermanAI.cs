@@ -50,7 +50,7 @@ public class DobermanAI : MonoBehaviour
 
 		// Only layers in whatIsPlayer are tested; Walk starts a chase only when the first hit is
 		// tagged Player.
-		hit = Physics2D.Linecast (transform.position, lineOfSight.position, (int)whatIsPlayer);
+		hit = Physics2D.Linecast (transform.position, lineOfSight.position, whatIsPlayer);
 
 		if (currentBaseState.nameHash == dobermanWalkState) {
 			player.GetComponent<KimchiControl>().persecuted = false;
@@ -61,12 +61,8 @@ public class DobermanAI : MonoBehaviour
 			float h = wayPoints [currentWayPoint].position.x - transform.position.x;
 			// Only x is replaced, so gravity keeps its y. Mathf.Sign returns 1 for zero, so a dog
 			// exactly on the waypoint moves right.
-			v = new Vector2 (Mathf.Sign (h) * patrolSpeed, GetComponent<Rigidbody2D> ().velocity.y);
-
-			float kk = v.x;
-			Vector2 kind = GetComponent<Rigidbody2D>().velocity;
-			kind.x = kk;
-			GetComponent<Rigidbody2D>().velocity = kind;
+			v.x = Mathf.Sign (h) * patrolSpeed;
+			GetComponent<Rigidbody2D>().velocity = v;
 
 			if (bark == true) {
 				anim.SetBool("Bark", true);
@@ -88,15 +84,15 @@ public class DobermanAI : MonoBehaviour
 			// Turn to face the current waypoint, with a 0.1 tolerance. Only indices 0 and 1 are
 			// handled.
 			if (currentWayPoint == 1) {
-				if (!(transform.position.x - wayPoints [1].position.x <= .1f) && facingRight)
+				if (transform.position.x - wayPoints [1].position.x > .1f && facingRight)
 					Flip();
-				if (!(transform.position.x - wayPoints [1].position.x >= .1f) && !facingRight)
+				if (transform.position.x - wayPoints [1].position.x < .1f && !facingRight)
 					Flip();
 			}
 			if (currentWayPoint == 0) {
-				if (!(transform.position.x - wayPoints [0].position.x >= .1f) && !facingRight)
+				if (transform.position.x - wayPoints [0].position.x < .1f && !facingRight)
 					Flip();
-				if (!(transform.position.x - wayPoints [0].position.x <= .1f) && facingRight)
+				if (transform.position.x - wayPoints [0].position.x > .1f && facingRight)
 					Flip ();
 			}
 
@@ -107,10 +103,9 @@ public class DobermanAI : MonoBehaviour
 			player.GetComponent<KimchiControl>().persecuted = true;
 
 			float h = Mathf.Sign (player.transform.position.x - transform.position.x);
-			float hh = new Vector2(h * chaseSpeed, GetComponent<Rigidbody2D>().velocity.y).x;
-			Vector2 apple = GetComponent<Rigidbody2D>().velocity;
-			apple.x = hh;
-			GetComponent<Rigidbody2D>().velocity = apple;
+			Vector2 v = GetComponent<Rigidbody2D>().velocity;
+			v.x = h * chaseSpeed;
+			GetComponent<Rigidbody2D>().velocity = v;
 			if (bark == true) {
 				anim.SetBool("Bark", true);
 			} else if (player.GetComponent<KimchiControl>().currentBaseState.nameHash == KimchiControl.boxedState && Mathf.Abs (transform.position.x - player.transform.position.x) < 2){

@@ -37,7 +37,6 @@ public class DogAI : MonoBehaviour
 	
 	
 	public virtual void  FixedUpdate (){
-		bool t = true;
 		currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
 
 
@@ -50,11 +49,11 @@ public class DogAI : MonoBehaviour
 			float h = wayPoints [currentWayPoint].position.x - transform.position.x;
 			RaycastHit2D hit = Physics2D.Linecast (transform.position, lineOfSight.position, layerMask);
 			
-			v = new Vector2 (Mathf.Sign (h) * patrolVel, GetComponent<Rigidbody2D> ().velocity.y);
+			v.x = Mathf.Sign (h) * patrolVel;
 			GetComponent<Rigidbody2D>().velocity = v;
 			
 			// Contact turns the dog round and barks, ahead of sight and waypoint checks.
-			if (bark == t) {
+			if (bark) {
 				Flip ();
 				anim.SetBool ("Bark", true);
 			} else if (hit.collider != null) {
@@ -77,12 +76,8 @@ public class DogAI : MonoBehaviour
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
 			RaycastHit2D hit = Physics2D.Linecast (transform.position, lineOfSight.position, layerMask);
 			float h = player.transform.position.x - transform.position.x;
-			v = new Vector2 (Mathf.Sign (h) * chaseVel, GetComponent<Rigidbody2D>().velocity.y);
-			float d = v.x;
-			
-			Vector2 x = GetComponent<Rigidbody2D>().velocity;
-			x.x = d;
-			GetComponent<Rigidbody2D>().velocity = x;
+			v.x = Mathf.Sign (h) * chaseVel;
+			GetComponent<Rigidbody2D>().velocity = v;
 			
 			
 			float midPoint = wayPoints [1].position.x + (wayPoints[0].position.x - wayPoints [1].position.x) * 0.5f;
@@ -95,7 +90,7 @@ public class DogAI : MonoBehaviour
 			}
 			
 			
-			if (bark == t)
+			if (bark)
 				anim.SetBool ("Bark", true);
 		}
 		// bark lasts only until the end of the next physics step after the collision.

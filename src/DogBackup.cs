@@ -43,7 +43,7 @@ public class DogBackup : MonoBehaviour
 
 		// Only layers in whatIsPlayer are tested; Walk starts a chase only when the first hit is
 		// tagged Player.
-		hit = Physics2D.Linecast (transform.position, lineOfSight.position, (int)whatIsPlayer);
+		hit = Physics2D.Linecast (transform.position, lineOfSight.position, whatIsPlayer);
 		
 		if (currentBaseState.nameHash == dobermanWalkState) {
 			player.GetComponent<KimchiControl>().persecuted = false;
@@ -52,13 +52,8 @@ public class DogBackup : MonoBehaviour
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
 			
 			float h = wayPoints [currentWayPoint].position.x - transform.position.x;
-			v = new Vector2 (Mathf.Sign (h) * patrolSpeed, GetComponent<Rigidbody2D> ().velocity.y);
-
-			float kb = v.x;
-			Vector2 kitty = GetComponent<Rigidbody2D>().velocity;
-			kitty.x = kb;
-
-			GetComponent<Rigidbody2D>().velocity = kitty;
+			v.x = Mathf.Sign (h) * patrolSpeed;
+			GetComponent<Rigidbody2D>().velocity = v;
 
 			if (bark == true) {
 				anim.SetBool("Bark", true);
@@ -84,10 +79,9 @@ public class DogBackup : MonoBehaviour
 			player.GetComponent<KimchiControl>().persecuted = true;
 			
 			float h = Mathf.Sign (player.transform.position.x - transform.position.x);
-			float hh = new Vector2(h * chaseSpeed, GetComponent<Rigidbody2D>().velocity.y).x;
-			Vector2 apple = GetComponent<Rigidbody2D>().velocity;
-			apple.x = hh;
-			GetComponent<Rigidbody2D>().velocity = apple;
+			Vector2 v = GetComponent<Rigidbody2D>().velocity;
+			v.x = h * chaseSpeed;
+			GetComponent<Rigidbody2D>().velocity = v;
 			Debug.Log("distance" + Mathf.Abs (player.transform.position.x - transform.position.x));
 			Debug.Log("kimchi state: " + player.GetComponent<KimchiControl>().currentBaseState);
 

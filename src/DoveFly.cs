@@ -14,14 +14,12 @@ public class DoveFly : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (dir > 0) {
-			float newVelx = vel;
 			Vector2 newVel = GetComponent<Rigidbody2D> ().velocity;
-			newVel.x = newVelx;
+			newVel.x = vel;
 			GetComponent<Rigidbody2D> ().velocity = newVel;
 		} else {
-			float newVelx = -vel;
 			Vector2 newVel = GetComponent<Rigidbody2D> ().velocity;
-			newVel.x = newVelx;
+			newVel.x = -vel;
 			GetComponent<Rigidbody2D> ().velocity = newVel;
 		}
 	}

@@ -41,7 +41,7 @@ public class DoveWalk : MonoBehaviour {
 			Vector2 targetVelocity = this.GetComponent<Rigidbody2D> ().velocity;
 			GetComponent<Rigidbody2D>().isKinematic = false;
 			float target = wayPoints [currentWayPoint].position.x - transform.position.x;
-			targetVelocity = new Vector2 (Mathf.Sign(target) * speed, this.GetComponent<Rigidbody2D> ().velocity.y);
+			targetVelocity.x = Mathf.Sign(target) * speed;
 			
 			this.GetComponent<Rigidbody2D> ().velocity = targetVelocity;
 			

@@ -70,7 +70,7 @@ public class EnemyHealth : MonoBehaviour {
 			// The wait is shorter than the 1.8 s destroy delay, so the transform still exists when
 			// the explosion is spawned.
 			yield return new WaitForSeconds (1.6f);
-			GameObject explosion = (GameObject)Instantiate(explosionPrefab, transform.position, transform.rotation);
+			GameObject explosion = Instantiate(explosionPrefab, transform.position, transform.rotation);
 			explosion.GetComponent<AudioSource>().pitch = .3f; 
 		}
 		else {

@@ -224,16 +224,12 @@ public class FinalBoss1 : MonoBehaviour
 	public virtual void ChangeFlyHight ()
 	{
 		int altitude = UnityEngine.Random.Range (9, 1);
-		int maxAltitude = altitude;
-
 		Vector3 temp = waypoints [3].position;
-		temp.y = maxAltitude;
+		temp.y = altitude;
 		waypoints [3].position = temp;
 
-		int minAltitude = altitude;
-
 		temp = waypoints [4].position;
-		temp.y = minAltitude;
+		temp.y = altitude;
 		waypoints [4].position = temp;
 
 	}

@@ -164,13 +164,13 @@ public class GameManager : MonoBehaviour
 			file.Close();
 			
 			lives = data.lives;
-			fishbones = (int)data.fishbones;
+			fishbones = data.fishbones;
 			fishboneState = data.fishboneState;
-			fishbonesL1 = (int)data.fishbonesL1;
-			fishbonesL2 = (int)data.fishbonesL2;
-			fishbonesL3 = (int)data.fishbonesL3;
-			fishbonesL4 = (int)data.fishbonesL4;
-			fishbonesL5 = (int)data.fishbonesL5;
+			fishbonesL1 = data.fishbonesL1;
+			fishbonesL2 = data.fishbonesL2;
+			fishbonesL3 = data.fishbonesL3;
+			fishbonesL4 = data.fishbonesL4;
+			fishbonesL5 = data.fishbonesL5;
 			checkpointStateL1 = data.checkpointStateL1;
 			checkpointStateL2 = data.checkpointStateL2;
 			checkpointStateL3 = data.checkpointStateL3;

@@ -4,7 +4,7 @@ using UnityEngine;
 [Serializable]
 public class KeyManager : MonoBehaviour {
 
- 	public Boolean overlap = false;
+ 	public bool overlap = false;
 	public int buttonNum;
 	public GameObject note;
 	public GameObject rightEffect;

@@ -1275,9 +1275,7 @@ public class KimchiControl : MonoBehaviour
 				else{
 					// On the left side the dust spawns mirrored in x and is flipped through
 					// FlipGO.
-					GameObject jumpDust = null;
-					
-					jumpDust = Instantiate(DustJump,new Vector3(this.transform.position.x - 0.27f,this.transform.position.y-0.47f,this.transform.position.z),this.transform.rotation) as GameObject;
+					GameObject jumpDust = Instantiate(DustJump,new Vector3(this.transform.position.x - 0.27f,this.transform.position.y-0.47f,this.transform.position.z),this.transform.rotation);
 					
 					jumpDust.GetComponent<FlipGO>().FlipGameObject();
 				}
@@ -1412,9 +1410,7 @@ public class KimchiControl : MonoBehaviour
 				Instantiate(DustRun, new Vector3(this.transform.position.x + 0.64f,this.transform.position.y - 0.39f,this.transform.position.z),this.transform.rotation);
 			
 			else{
-				GameObject runDust = null;
-				
-				runDust = Instantiate(DustRun, new Vector3(this.transform.position.x - 0.64f,this.transform.position.y - 0.39f,this.transform.position.z),this.transform.rotation) as GameObject;
+				GameObject runDust = Instantiate(DustRun, new Vector3(this.transform.position.x - 0.64f,this.transform.position.y - 0.39f,this.transform.position.z),this.transform.rotation);
 				
 				runDust.GetComponent<FlipGO>().FlipGameObject();
 			}

@@ -124,7 +124,7 @@ public class KimchiHealth : MonoBehaviour
 		if (coll.gameObject.tag == "Hole"){
 			GameManager.gameManager.lives = GameManager.gameManager.lives - 1;
 			GetComponent<KimchiUserInput>().enabled = false;
-			if (!(GameManager.gameManager.lives < 1)){
+			if (GameManager.gameManager.lives >= 1){
 				// The music volume is stored before the restart.
 				GameManager.gameManager.volumeBeforeDeath = GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume;
 				StartCoroutine(GameManager.gameManager.RestartLevel());
@@ -134,12 +134,12 @@ public class KimchiHealth : MonoBehaviour
 		
 		// In either boxed state the poop hit is ignored entirely and the poop is not destroyed.
 		if (coll.gameObject.tag == "Poop" && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedState && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedInvState) {
-			var timmy = Instantiate(poopSplashKimchi, new Vector3(coll.gameObject.transform.position.x, coll.gameObject.transform.position.y - 0.4f, coll.gameObject.transform.position.z), transform.rotation);
+			Instantiate(poopSplashKimchi, new Vector3(coll.gameObject.transform.position.x, coll.gameObject.transform.position.y - 0.4f, coll.gameObject.transform.position.z), transform.rotation);
 			Destroy(coll.gameObject);
 			// repeatDamagePeriod is the cooldown after a hit: no further damage lands until that
 			// many seconds have passed since lastHitTime.
 			if (Time.time > lastHitTime + repeatDamagePeriod)
-				if (!(GameManager.gameManager.lives < 1))
+				if (GameManager.gameManager.lives >= 1)
 					if (!isDead){
 						lastHitTime = Time.time;
 						TakeDamageDove();
@@ -149,7 +149,7 @@ public class KimchiHealth : MonoBehaviour
 		// when the cooldown blocks the damage.
 		if (coll.gameObject.tag == "Pot" && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedState && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedInvState) {
 			if (Time.time > lastHitTime + repeatDamagePeriod)
-				if (!(GameManager.gameManager.lives < 1))
+				if (GameManager.gameManager.lives >= 1)
 					if (!isDead){
 						lastHitTime = Time.time;
 						TakeDamageDove();
@@ -171,7 +171,7 @@ public class KimchiHealth : MonoBehaviour
 		// the cat.
 		yield return new WaitForSeconds(2);
 		GetComponent<KimchiUserInput>().enabled = false;
-		if (!(GameManager.gameManager.lives < 1)){
+		if (GameManager.gameManager.lives >= 1){
 			GameManager.gameManager.volumeBeforeDeath = GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume;
 			StartCoroutine(GameManager.gameManager.RestartLevel());
 		}
@@ -183,7 +183,7 @@ public class KimchiHealth : MonoBehaviour
 		if (coll.gameObject.tag == "Rat" || coll.gameObject.tag == "Spikes" || coll.gameObject.tag == "Dove" || coll.gameObject.tag == "Electricity" || coll.gameObject.tag == "LaserBeam" || coll.gameObject.tag == "Frog" || coll.gameObject.tag == "FinalBoss1" || coll.gameObject.tag == "Mole" || coll.gameObject.tag == "NormalMole")
 			
 			if (Time.time > lastHitTime + repeatDamagePeriod)
-				if (!(GameManager.gameManager.lives < 1)) 
+				if (GameManager.gameManager.lives >= 1) 
 					if (!isDead) {
 						lastHitTime = Time.time;
 						TakeDamage(coll.transform);
@@ -196,7 +196,7 @@ public class KimchiHealth : MonoBehaviour
 		if (other.gameObject.tag == "DoveFly" || other.gameObject.tag == "WaterStream")
 			if (kimchiControl.currentBaseState.nameHash != KimchiControl.boxedState && kimchiControl.currentBaseState.nameHash != KimchiControl.boxedInvState && kimchiControl.currentBaseState.nameHash != KimchiControl.freeFallState)
 				if (Time.time > lastHitTime + repeatDamagePeriod)
-					if (!(GameManager.gameManager.lives < 1))
+					if (GameManager.gameManager.lives >= 1)
 						if (!isDead){
 							lastHitTime = Time.time;
 							TakeDamageDove();
@@ -209,9 +209,8 @@ public class KimchiHealth : MonoBehaviour
 			GetComponent<KimchiUserInput>().enabled = false;
 			// The horizontal velocity is zeroed and Move is sent all-neutral input, so the cat
 			// halts where it was spotted.
-			var xStop = 0;
 			var velocity = GetComponent<Rigidbody2D>().velocity;
-			velocity.x = xStop;
+			velocity.x = 0;
 			GetComponent<Rigidbody2D>().velocity = velocity;
 
 			GetComponent<KimchiControl>().Move(0, 0, false, false, false, false, false, false, false, 0);
@@ -228,9 +227,8 @@ public class KimchiHealth : MonoBehaviour
 			other.gameObject.GetComponent<PolygonCollider2D>().enabled = false;
 			other.gameObject.GetComponentInParent<Animator>().enabled = false;
 			GetComponent<KimchiUserInput>().enabled = false;
-			var xStop = 0;
 			var velocity = GetComponent<Rigidbody2D>().velocity;
-			velocity.x = xStop;
+			velocity.x = 0;
 			GetComponent<Rigidbody2D>().velocity = velocity;
 
 			GetComponent<KimchiControl>().Move(0, 0, false, false, false, false, false, false, false, 0);
@@ -238,9 +236,8 @@ public class KimchiHealth : MonoBehaviour
 		}
 		else if (other.gameObject.tag == "Focus") {
 			GetComponent<KimchiUserInput>().enabled = false;
-			var xStop = 0;
 			var velocity = GetComponent<Rigidbody2D>().velocity;
-			velocity.x = xStop;
+			velocity.x = 0;
 			GetComponent<Rigidbody2D>().velocity = velocity;
 
 			GetComponent<KimchiControl>().Move(0, 0, false, false, false, false, false, false, false, 0);
@@ -258,7 +255,7 @@ public class KimchiHealth : MonoBehaviour
 		
 		// The last life triggers death instead of a flash. Climbing states use ClimbingDeath so
 		// the cat leaves the wall and falls.
-		if (!(GameManager.gameManager.lives >= 1)){
+		if (GameManager.gameManager.lives < 1){
 			damaged = false;
 			anim.SetBool("IsDead", true);
 			if (kimchiControl.currentBaseState.nameHash == KimchiControl.climbState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbJumpState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbHangState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbHorizontalPreState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbVerticalPreState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbHorizontalLoopState || kimchiControl.currentBaseState.nameHash == KimchiControl.climbVerticalLoopState ) StartCoroutine(ClimbingDeath());
@@ -273,13 +270,13 @@ public class KimchiHealth : MonoBehaviour
 		
 		// Knockback and the hurt animation happen only while lives remain. The fatal hit goes
 		// straight to Death.
-		if (!(GameManager.gameManager.lives < 1))
+		if (GameManager.gameManager.lives >= 1)
 		{
 			damaged = true;
 			// The push points away from the enemy, with 2 units added upward. For example, a cat
 			// at (0,0) and an enemy at (1,0) give (-1,2) * hurtForce.
 			var hurtVector = transform.position - enemy.position + Vector3.up * 2;
-			GetComponent<Rigidbody2D>().AddForce((Vector2)(hurtVector * hurtForce));
+			GetComponent<Rigidbody2D>().AddForce(hurtVector * hurtForce);
 			
 			//Hit by electricity
 			if (enemy.gameObject.tag == "Electricity" || enemy.gameObject.tag == "LaserBeam"){
@@ -303,7 +300,7 @@ public class KimchiHealth : MonoBehaviour
 
 	public virtual void Respawn ()
 	{	
-		if (!(GameManager.gameManager.lives >= 1)) { 
+		if (GameManager.gameManager.lives < 1) { 
 			// Respawn takes no life itself; it only checks the count that is already stored.
 			Debug.Log("call FreeFallDeath");
 			FreeFallDeath();
@@ -320,7 +317,7 @@ public class KimchiHealth : MonoBehaviour
 	{		
 		GameManager.gameManager.lives = GameManager.gameManager.lives - 1;
 		
-		if (!(GameManager.gameManager.lives >= 1)) FreeFallDeath();
+		if (GameManager.gameManager.lives < 1) FreeFallDeath();
 		else {
 			// The normal time scale and a 0.02 s (50 Hz) physics step are restored before the
 			// restart, since a free fall may have changed them.
@@ -347,7 +344,7 @@ public class KimchiHealth : MonoBehaviour
 	public virtual void InstantiateGosht ()
 	{
 		// The ghost and death sound appear only once no lives remain.
-		if (!(GameManager.gameManager.lives >= 1)){
+		if (GameManager.gameManager.lives < 1){
 			Instantiate(gosht, new Vector3(transform.position.x, transform.position.y, transform.position.z), transform.rotation);
 			AudioSource.PlayClipAtPoint(deathClip, transform.position);
 		}

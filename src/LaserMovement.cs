@@ -15,24 +15,21 @@ public class LaserMovement : MonoBehaviour {
 	public bool verticalMovement;
 
 	public virtual void FixedUpdate () {
-		Vector2 temp6=GetComponent<Rigidbody2D>().velocity;
 		if (verticalMovement) {
 			float distance = wayPoints[currentWayPoint].position.y - transform.position.y;
-			Vector2 temp8=GetComponent<Rigidbody2D>().velocity;
 			// Keeps the other axis's velocity; Sign of zero distance is 1, so it still moves.
-			GetComponent<Rigidbody2D>().velocity = new Vector2(temp8.x, Mathf.Sign(distance) * speed);
+			GetComponent<Rigidbody2D>().velocity = new Vector2(GetComponent<Rigidbody2D>().velocity.x, Mathf.Sign(distance) * speed);
 			// Switches waypoint once within one unit on the moving axis; speed times the fixed
 			// step must stay under two units or the laser can overshoot and oscillate.
-			if (!(Mathf.Abs (distance) >= (float)1)) {
+			if (Mathf.Abs (distance) < 1) {
 				currentWayPoint++;
 				if (currentWayPoint >= wayPoints.Length)
 					currentWayPoint = 0;
 			}
 		} else {
 			float distance2 = wayPoints[currentWayPoint].position.x - transform.position.x;
-			Vector2 temp11=GetComponent<Rigidbody2D>().velocity;
-			GetComponent<Rigidbody2D>().velocity = new Vector2(Mathf.Sign(distance2) * speed, temp11.y);
-			if (!(Mathf.Abs (distance2) >= (float)1)) {
+			GetComponent<Rigidbody2D>().velocity = new Vector2(Mathf.Sign(distance2) * speed, GetComponent<Rigidbody2D>().velocity.y);
+			if (Mathf.Abs (distance2) < 1) {
 				currentWayPoint++;
 				if (currentWayPoint >= wayPoints.Length)
 					currentWayPoint = 0;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using System.Runtime.Serialization.Formatters.Binary;
 
 [System.Serializable]
 public class LivesManager: MonoBehaviour {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.Serialization.Formatters.Binary;
 
 [System.Serializable]
 public class MusicManager : MonoBehaviour {

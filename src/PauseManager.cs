@@ -27,7 +27,7 @@ public class PauseManager : MonoBehaviour {
 	}
 
 	public virtual void Pause () {
-		Time.timeScale = (float)((Time.timeScale != 0) ? 0 : 1);
+		Time.timeScale = Time.timeScale != 0 ? 0 : 1;
 
 		if (Time.timeScale == 0) {
 

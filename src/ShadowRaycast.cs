@@ -30,8 +30,6 @@ public class ShadowRaycast : MonoBehaviour{
 
 	// Update is called once per frame
 	public virtual void  Update (){
-		raycasthit = new RaycastHit2D ();
-		Ray ray = new Ray(transform.position, -Vector2.up);
 		Debug.DrawRay (transform.position, Vector3.down * shadowHeight);
 		Debug.DrawRay (transform.position+new Vector3(-0.303f, 0, 0), Vector3.down * shadowHeight);
 		Debug.DrawRay (transform.position+new Vector3(0.385f, 0, 0), Vector3.down * shadowHeight);

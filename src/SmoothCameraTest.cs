@@ -54,11 +54,11 @@ public class SmoothCameraTest : MonoBehaviour{
 		width = Screen.width ;
 		// Screen height rescaled to targetWidth. For example, a 1280x720 screen gives
 		// 1920/1280*720 = 1080, so the size is 1080/100/2 = 5.4 units.
-		height = (int)Mathf.RoundToInt(( (float)targetWidth /width)*Screen.height);
-		initialCamSize = ((float)height/(float)pixelsToUnits)/2 ;
+		height = Mathf.RoundToInt((targetWidth /width)*Screen.height);
+		initialCamSize = (height/pixelsToUnits)/2 ;
 		
 		//Resize the camera
-		_camera.orthographicSize = (float)height/(float)pixelsToUnits/2 ;
+		_camera.orthographicSize = height/pixelsToUnits/2 ;
 
 	}
 	
@@ -77,12 +77,10 @@ public class SmoothCameraTest : MonoBehaviour{
 			_camera.transform.position = Vector3.SmoothDamp(transform.position, v, ref velocity, smoothTime);
 			
 			// v is a Vector2 that converts with z 0, so z is forced back to -10 after smoothing.
-			int pos = -10;
-			
 			// set new position
-			Vector3 __vect3__ = _camera.transform.position;
-			__vect3__.z = pos;
-			_camera.transform.position = __vect3__;
+			Vector3 position = _camera.transform.position;
+			position.z = -10;
+			_camera.transform.position = position;
 			
 		}
 	}

@@ -18,7 +18,6 @@ public class WorldMapScoreManager : MonoBehaviour {
 	{		
 		// Cage and special item texts change only when the item is collected. Otherwise they keep
 		// the text set in the scene.
-		bool check1 = true;
 
 		switch (level)
 		{
@@ -36,7 +35,7 @@ public class WorldMapScoreManager : MonoBehaviour {
 
 			// A level counts as cleared only with all 200 fishbones, the cage, the special item
 			// and the boss.
-			if (GameManager.gameManager.fishbonesL1 == 200 && GameManager.gameManager.meetTonks && GameManager.gameManager.henri_book && GameManager.gameManager.finalBoss1Defeated == check1)
+			if (GameManager.gameManager.fishbonesL1 == 200 && GameManager.gameManager.meetTonks && GameManager.gameManager.henri_book && GameManager.gameManager.finalBoss1Defeated)
 			levelCleared.enabled = true;
 		    break;
 		  case 2:
@@ -48,7 +47,7 @@ public class WorldMapScoreManager : MonoBehaviour {
 			if (GameManager.gameManager.oskar_ties)
 			specialItemText.text = "1 / 1";
 		    
-			if (GameManager.gameManager.fishbonesL2 == 200 && GameManager.gameManager.meetDaisy && GameManager.gameManager.oskar_ties && GameManager.gameManager.finalBoss2Defeated == check1)
+			if (GameManager.gameManager.fishbonesL2 == 200 && GameManager.gameManager.meetDaisy && GameManager.gameManager.oskar_ties && GameManager.gameManager.finalBoss2Defeated)
 		    levelCleared.enabled = true;
 		    break;
 		  case 3:
@@ -60,7 +59,7 @@ public class WorldMapScoreManager : MonoBehaviour {
 			if (GameManager.gameManager.cooper_book)
 		    specialItemText.text = "1 / 1";
 
-			if (GameManager.gameManager.fishbonesL3 == 200 && GameManager.gameManager.meetSheldon && GameManager.gameManager.cooper_book && GameManager.gameManager.finalBoss3Defeated == check1)
+			if (GameManager.gameManager.fishbonesL3 == 200 && GameManager.gameManager.meetSheldon && GameManager.gameManager.cooper_book && GameManager.gameManager.finalBoss3Defeated)
 		    levelCleared.enabled = true;
 		    break;
 		  case 4:
@@ -72,7 +71,7 @@ public class WorldMapScoreManager : MonoBehaviour {
 			if (GameManager.gameManager.nora_score)
 			specialItemText.text = "1 / 1";
 
-			if (GameManager.gameManager.fishbonesL4 == 200 && GameManager.gameManager.meetAbb && GameManager.gameManager.nora_score && GameManager.gameManager.finalBoss4Defeated == check1)
+			if (GameManager.gameManager.fishbonesL4 == 200 && GameManager.gameManager.meetAbb && GameManager.gameManager.nora_score && GameManager.gameManager.finalBoss4Defeated)
 			levelCleared.enabled = true;
 		    break;
 		  case 5:
@@ -84,7 +83,7 @@ public class WorldMapScoreManager : MonoBehaviour {
 		  	 if (GameManager.gameManager.nala_cup)
 			specialItemText.text = "1 / 1";
 
-			if (GameManager.gameManager.fishbonesL5 == 200 && GameManager.gameManager.meetSnicker && GameManager.gameManager.nala_cup && GameManager.gameManager.finalBoss5Defeated == check1)
+			if (GameManager.gameManager.fishbonesL5 == 200 && GameManager.gameManager.meetSnicker && GameManager.gameManager.nala_cup && GameManager.gameManager.finalBoss5Defeated)
 			levelCleared.enabled = true;
 		  	break;
 		}

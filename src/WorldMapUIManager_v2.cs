@@ -61,8 +61,6 @@ public class WorldMapUIManager_v2 : MonoBehaviour
 	/// </summary>
 	public void BeginMenu (int level) 
 	{
-		bool check = true;
-
 		if (menuOn == false)
 		{
 			switch(level)
@@ -72,28 +70,28 @@ public class WorldMapUIManager_v2 : MonoBehaviour
 		  		world1CanvasGroup.alpha = 1;		  	
 		    	break;
 		    case 2:
-		    	if (world2Button.interactable == check)
+		    	if (world2Button.interactable)
 		    	{
 		  		GetComponent<AudioSource>().PlayOneShot(buttonFx);
 		  		world2CanvasGroup.alpha = 1;
 			  	}
 		    	break;
 		    case 3:
-		    	if (world3Button.interactable == check)
+		    	if (world3Button.interactable)
 		    	{
 				GetComponent<AudioSource>().PlayOneShot(buttonFx);
 				world3CanvasGroup.alpha = 1;
 				}
 		    	break;
 		    case 4:
-		    	if (world4Button.interactable == check)
+		    	if (world4Button.interactable)
 		    	{
 				GetComponent<AudioSource>().PlayOneShot(buttonFx);
 				world4CanvasGroup.alpha = 1;
 				}
 		    	break;
 		    case 5:
-		    	if (world5Button.interactable == check)
+		    	if (world5Button.interactable)
 		    	{
 				GetComponent<AudioSource>().PlayOneShot(buttonFx);
 				world5CanvasGroup.alpha = 1;

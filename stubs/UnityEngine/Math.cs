@@ -146,11 +146,6 @@ namespace UnityEngine
 		}
 	}
 
-	public struct Ray
-	{
-		public Ray(Vector3 origin, Vector3 direction) { }
-	}
-
 	public static class Mathf
 	{
 		public static float Abs(float f) { return Math.Abs(f); }
