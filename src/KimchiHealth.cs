@@ -44,59 +44,19 @@ public class KimchiHealth : MonoBehaviour
 		// position set in the scene. Only x and y are replaced; z is kept.
 		switch (Application.loadedLevel) {
 		case 4:
-			var xPos = GameManager.gameManager.currentCheckpointPosXL1;
-			var position = transform.position;
-			position.x = xPos;
-			transform.position = position;
-				
-			var yPos = GameManager.gameManager.currentCheckpointPosYL1;
-			var position1 = transform.position;
-			position1.y = yPos;
-			transform.position = position1;
+			transform.position = new Vector3(GameManager.gameManager.currentCheckpointPosXL1, GameManager.gameManager.currentCheckpointPosYL1, transform.position.z);
 			break;
 		case 5:
-			var xPos2 = GameManager.gameManager.currentCheckpointPosXL2;
-			var position2 = transform.position;
-			position2.x = xPos2;
-			transform.position = position2;
-				
-			var yPos2 = GameManager.gameManager.currentCheckpointPosYL2;
-			var position3 = transform.position;
-			position3.y = yPos2;
-			transform.position = position3;
+			transform.position = new Vector3(GameManager.gameManager.currentCheckpointPosXL2, GameManager.gameManager.currentCheckpointPosYL2, transform.position.z);
 			break;
 		case 6:
-			var xPos3 = GameManager.gameManager.currentCheckpointPosXL3;
-			var position4 = transform.position;
-			position4.x = xPos3;
-			transform.position = position4;
-				
-			var yPos3 = GameManager.gameManager.currentCheckpointPosYL3;
-			var position5 = transform.position;
-			position5.y = yPos3;
-			transform.position = position5;
+			transform.position = new Vector3(GameManager.gameManager.currentCheckpointPosXL3, GameManager.gameManager.currentCheckpointPosYL3, transform.position.z);
 			break;
 		case 7:
-			var xPos4 = GameManager.gameManager.currentCheckpointPosXL4;
-			var position6 = transform.position;
-			position6.x = xPos4;
-			transform.position = position6;
-				
-			var yPos4 = GameManager.gameManager.currentCheckpointPosYL4;
-			var position7 = transform.position;
-			position7.y = yPos4;
-			transform.position = position7;
+			transform.position = new Vector3(GameManager.gameManager.currentCheckpointPosXL4, GameManager.gameManager.currentCheckpointPosYL4, transform.position.z);
 			break;
 		case 8:
-			var xPos5 = GameManager.gameManager.currentCheckpointPosXL5;
-			var position8 = transform.position;
-			position8.x = xPos5;
-			transform.position = position8;
-				
-			var yPos5 = GameManager.gameManager.currentCheckpointPosYL5;
-			var position9 = transform.position;
-			position9.y = yPos5;
-			transform.position = position9;
+			transform.position = new Vector3(GameManager.gameManager.currentCheckpointPosXL5, GameManager.gameManager.currentCheckpointPosYL5, transform.position.z);
 			break;
 		}
 

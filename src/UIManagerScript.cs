@@ -54,43 +54,43 @@ public class UIManagerScript : MonoBehaviour {
 		if (GameManager.gameManager.nora_score == true)
 		{
 			// Activate Collectibles Nora
-			GameObject booksNora1GameObject = GameObject.Find("score_Nora");
+			GameObject scoreNoraGameObject = GameObject.Find("score_Nora");
 	
-			Image booksNora1Image = booksNora1GameObject.GetComponent<Image>();
-			booksNora1Image.enabled = true;
+			Image scoreNoraImage = scoreNoraGameObject.GetComponent<Image>();
+			scoreNoraImage.enabled = true;
 
-			GameObject booksNora1HighlightGameObject = GameObject.Find("score_Nora_highlight");
+			GameObject scoreNoraHighlightGameObject = GameObject.Find("score_Nora_highlight");
 	
-			Image booksNora1HighlightImage = booksNora1HighlightGameObject.GetComponent<Image>();
-			booksNora1HighlightImage.enabled = false;
+			Image scoreNoraHighlightImage = scoreNoraHighlightGameObject.GetComponent<Image>();
+			scoreNoraHighlightImage.enabled = false;
 		}
 
 		if (GameManager.gameManager.oskar_ties == true)
 		{
 			// Activate Collectibles Oskar
-			GameObject booksOskar2GameObject = GameObject.Find("ties_Oskar");
+			GameObject tiesOskarGameObject = GameObject.Find("ties_Oskar");
 	
-			Image booksOskar2Image = booksOskar2GameObject.GetComponent<Image>();
-			booksOskar2Image.enabled = true;
+			Image tiesOskarImage = tiesOskarGameObject.GetComponent<Image>();
+			tiesOskarImage.enabled = true;
 
-			GameObject booksOskar2HighlightGameObject = GameObject.Find("ties_Oskar_highlight");
+			GameObject tiesOskarHighlightGameObject = GameObject.Find("ties_Oskar_highlight");
 	
-			Image booksOskar2HighlightImage = booksOskar2HighlightGameObject.GetComponent<Image>();
-			booksOskar2HighlightImage.enabled = false;
+			Image tiesOskarHighlightImage = tiesOskarHighlightGameObject.GetComponent<Image>();
+			tiesOskarHighlightImage.enabled = false;
 		}
 
 		if (GameManager.gameManager.nala_cup == true)
 		{
 			// Activate Collectibles Nala
-			GameObject booksNala3GameObject = GameObject.Find("cups_Nala");
+			GameObject cupsNalaGameObject = GameObject.Find("cups_Nala");
 	
-			Image booksNala3Image = booksNala3GameObject.GetComponent<Image>();
-			booksNala3Image.enabled = true;
+			Image cupsNalaImage = cupsNalaGameObject.GetComponent<Image>();
+			cupsNalaImage.enabled = true;
 
-			GameObject booksNala3HighlightGameObject = GameObject.Find("cups_Nala_highlight");
+			GameObject cupsNalaHighlightGameObject = GameObject.Find("cups_Nala_highlight");
 	
-			Image booksNala3HighlightImage = booksNala3HighlightGameObject.GetComponent<Image>();
-			booksNala3HighlightImage.enabled = false;
+			Image cupsNalaHighlightImage = cupsNalaHighlightGameObject.GetComponent<Image>();
+			cupsNalaHighlightImage.enabled = false;
 
 		}
 
@@ -142,15 +142,15 @@ public class UIManagerScript : MonoBehaviour {
 			UISprite3.enabled = true;
 
 			// Animal Start Screen Posters
-			GameObject booksOskar6GameObject = GameObject.Find("poster_Klaus");
+			GameObject posterKlausGameObject = GameObject.Find("poster_Klaus");
 	
-			Image booksOskar6Image = booksOskar6GameObject.GetComponent<Image>();
-			booksOskar6Image.enabled = true;
+			Image posterKlausImage = posterKlausGameObject.GetComponent<Image>();
+			posterKlausImage.enabled = true;
 
-			GameObject booksOskar6HighlightGameObject = GameObject.Find("poster_Klaus_highlight");
+			GameObject posterKlausHighlightGameObject = GameObject.Find("poster_Klaus_highlight");
 	
-			Image booksOskar6HighlightImage = booksOskar6HighlightGameObject.GetComponent<Image>();
-			booksOskar6HighlightImage.enabled = false;
+			Image posterKlausHighlightImage = posterKlausHighlightGameObject.GetComponent<Image>();
+			posterKlausHighlightImage.enabled = false;
 		}
 
 
@@ -175,15 +175,15 @@ public class UIManagerScript : MonoBehaviour {
 			UISprite.enabled = true;
 			
 			// Animal Start Screen Posters
-			GameObject booksOskar6GameObject = GameObject.Find("poster_Nora");
+			GameObject posterNoraGameObject = GameObject.Find("poster_Nora");
 	
-			Image booksOskar6Image = booksOskar6GameObject.GetComponent<Image>();
-			booksOskar6Image.enabled = true;
+			Image posterNoraImage = posterNoraGameObject.GetComponent<Image>();
+			posterNoraImage.enabled = true;
 
-			GameObject booksOskar6HighlightGameObject = GameObject.Find("poster_Nora_highlight");
+			GameObject posterNoraHighlightGameObject = GameObject.Find("poster_Nora_highlight");
 	
-			Image booksOskar6HighlightImage = booksOskar6HighlightGameObject.GetComponent<Image>();
-			booksOskar6HighlightImage.enabled = false;
+			Image posterNoraHighlightImage = posterNoraHighlightGameObject.GetComponent<Image>();
+			posterNoraHighlightImage.enabled = false;
 		}
 
 		if (GameManager.gameManager.meetNala == true)
@@ -206,55 +206,55 @@ public class UIManagerScript : MonoBehaviour {
 			SpriteRenderer UISprite2 = UIImageGameObject2.GetComponent<SpriteRenderer>();
 			UISprite2.enabled = true;
 
-			GameObject booksOskar6GameObject = GameObject.Find("photo1_Cooper");
+			GameObject photo1CooperGameObject = GameObject.Find("photo1_Cooper");
 	
-			Image booksOskar6Image = booksOskar6GameObject.GetComponent<Image>();
-			booksOskar6Image.enabled = true;
+			Image photo1CooperImage = photo1CooperGameObject.GetComponent<Image>();
+			photo1CooperImage.enabled = true;
 
-			GameObject booksOskar6HighlightGameObject = GameObject.Find("photo1_Cooper_highlight");
+			GameObject photo1CooperHighlightGameObject = GameObject.Find("photo1_Cooper_highlight");
 	
-			Image booksOskar6HighlightImage = booksOskar6HighlightGameObject.GetComponent<Image>();
-			booksOskar6HighlightImage.enabled = false;
+			Image photo1CooperHighlightImage = photo1CooperHighlightGameObject.GetComponent<Image>();
+			photo1CooperHighlightImage.enabled = false;
 
-			GameObject booksOskar0GameObject = GameObject.Find("photo2_Cooper");
+			GameObject photo2CooperGameObject = GameObject.Find("photo2_Cooper");
 	
-			Image booksOskar0Image = booksOskar0GameObject.GetComponent<Image>();
-			booksOskar0Image.enabled = true;
+			Image photo2CooperImage = photo2CooperGameObject.GetComponent<Image>();
+			photo2CooperImage.enabled = true;
 
-			GameObject booksOskar0HighlightGameObject = GameObject.Find("photo2_Cooper_highlight");
+			GameObject photo2CooperHighlightGameObject = GameObject.Find("photo2_Cooper_highlight");
 	
-			Image booksOskar0HighlightImage = booksOskar0HighlightGameObject.GetComponent<Image>();
-			booksOskar0HighlightImage.enabled = false;
+			Image photo2CooperHighlightImage = photo2CooperHighlightGameObject.GetComponent<Image>();
+			photo2CooperHighlightImage.enabled = false;
 
-			GameObject booksOskar7GameObject = GameObject.Find("photo3_Cooper");
+			GameObject photo3CooperGameObject = GameObject.Find("photo3_Cooper");
 	
-			Image booksOskar7Image = booksOskar7GameObject.GetComponent<Image>();
-			booksOskar7Image.enabled = true;
+			Image photo3CooperImage = photo3CooperGameObject.GetComponent<Image>();
+			photo3CooperImage.enabled = true;
 
-			GameObject booksOskar7HighlightGameObject = GameObject.Find("photo3_Cooper_highlight");
+			GameObject photo3CooperHighlightGameObject = GameObject.Find("photo3_Cooper_highlight");
 	
-			Image booksOskar7HighlightImage = booksOskar7HighlightGameObject.GetComponent<Image>();
-			booksOskar7HighlightImage.enabled = false;
+			Image photo3CooperHighlightImage = photo3CooperHighlightGameObject.GetComponent<Image>();
+			photo3CooperHighlightImage.enabled = false;
 
-			GameObject booksOskar8GameObject = GameObject.Find("photo4_Cooper");
+			GameObject photo4CooperGameObject = GameObject.Find("photo4_Cooper");
 	
-			Image booksOskar8Image = booksOskar8GameObject.GetComponent<Image>();
-			booksOskar8Image.enabled = true;
+			Image photo4CooperImage = photo4CooperGameObject.GetComponent<Image>();
+			photo4CooperImage.enabled = true;
 
-			GameObject booksOskar8HighlightGameObject = GameObject.Find("photo4_Cooper_highlight");
+			GameObject photo4CooperHighlightGameObject = GameObject.Find("photo4_Cooper_highlight");
 	
-			Image booksOskar8HighlightImage = booksOskar8HighlightGameObject.GetComponent<Image>();
-			booksOskar8HighlightImage.enabled = false;
+			Image photo4CooperHighlightImage = photo4CooperHighlightGameObject.GetComponent<Image>();
+			photo4CooperHighlightImage.enabled = false;
 
-			GameObject booksOskar9GameObject = GameObject.Find("photo5_Cooper");
+			GameObject photo5CooperGameObject = GameObject.Find("photo5_Cooper");
 	
-			Image booksOskar9Image = booksOskar9GameObject.GetComponent<Image>();
-			booksOskar9Image.enabled = true;
+			Image photo5CooperImage = photo5CooperGameObject.GetComponent<Image>();
+			photo5CooperImage.enabled = true;
 
-			GameObject booksOskar9HighlightGameObject = GameObject.Find("photo5_Cooper_highlight");
+			GameObject photo5CooperHighlightGameObject = GameObject.Find("photo5_Cooper_highlight");
 	
-			Image booksOskar9HighlightImage = booksOskar9HighlightGameObject.GetComponent<Image>();
-			booksOskar9HighlightImage.enabled = false;
+			Image photo5CooperHighlightImage = photo5CooperHighlightGameObject.GetComponent<Image>();
+			photo5CooperHighlightImage.enabled = false;
 		}
 
 		// meetTika is recomputed from the five flags on every start and overwrites any stored
@@ -345,77 +345,77 @@ public class UIManagerScript : MonoBehaviour {
 		// image.
 		if (GameManager.gameManager.finalBoss1Defeated)
 		{
-			GameObject book17GameObject = GameObject.Find("shelves_scratches");
+			GameObject shelvesScratchesGameObject = GameObject.Find("shelves_scratches");
 	
-			Image book17Image = book17GameObject.GetComponent<Image>();
-			book17Image.enabled = true;
+			Image shelvesScratchesImage = shelvesScratchesGameObject.GetComponent<Image>();
+			shelvesScratchesImage.enabled = true;
 
-			GameObject book18GameObject = GameObject.Find("piano_pot_scratches");
+			GameObject pianoPotScratchesGameObject = GameObject.Find("piano_pot_scratches");
 	
-			Image book18Image = book18GameObject.GetComponent<Image>();
-			book18Image.enabled = true;
+			Image pianoPotScratchesImage = pianoPotScratchesGameObject.GetComponent<Image>();
+			pianoPotScratchesImage.enabled = true;
 		}
 
 		if (GameManager.gameManager.finalBoss2Defeated)
 		{
-			GameObject book19GameObject = GameObject.Find("desktop_scratches");
+			GameObject desktopScratchesGameObject = GameObject.Find("desktop_scratches");
 	
-			Image book19Image = book19GameObject.GetComponent<Image>();
-			book19Image.enabled = true;
+			Image desktopScratchesImage = desktopScratchesGameObject.GetComponent<Image>();
+			desktopScratchesImage.enabled = true;
 	
-			GameObject book20GameObject = GameObject.Find("grass_short");
+			GameObject grassShortGameObject = GameObject.Find("grass_short");
 	
-			Image book20Image = book20GameObject.GetComponent<Image>();
-			book20Image.enabled = true;
+			Image grassShortImage = grassShortGameObject.GetComponent<Image>();
+			grassShortImage.enabled = true;
 	
-			GameObject book21GameObject = GameObject.Find("cat_tree_scratches");
+			GameObject catTreeScratchesGameObject = GameObject.Find("cat_tree_scratches");
 	
-			Image book21Image = book21GameObject.GetComponent<Image>();
-			book21Image.enabled = true;
+			Image catTreeScratchesImage = catTreeScratchesGameObject.GetComponent<Image>();
+			catTreeScratchesImage.enabled = true;
 		}
 
 		if (GameManager.gameManager.finalBoss3Defeated)
 		{
-			GameObject book22GameObject = GameObject.Find("carpet_scratches");
+			GameObject carpetScratchesGameObject = GameObject.Find("carpet_scratches");
 	
-			Image book22Image = book22GameObject.GetComponent<Image>();
-			book22Image.enabled = true;
+			Image carpetScratchesImage = carpetScratchesGameObject.GetComponent<Image>();
+			carpetScratchesImage.enabled = true;
 	
-			GameObject book23GameObject = GameObject.Find("carpet_break");
+			GameObject carpetBreakGameObject = GameObject.Find("carpet_break");
 	
-			Image book23Image = book23GameObject.GetComponent<Image>();
-			book23Image.enabled = true;
+			Image carpetBreakImage = carpetBreakGameObject.GetComponent<Image>();
+			carpetBreakImage.enabled = true;
 		}
 
 		if (GameManager.gameManager.finalBoss4Defeated)
 		{
-			GameObject book24GameObject = GameObject.Find("sofa_scratches");
+			GameObject sofaScratchesGameObject = GameObject.Find("sofa_scratches");
 	
-			Image book24Image = book24GameObject.GetComponent<Image>();
-			book24Image.enabled = true;
+			Image sofaScratchesImage = sofaScratchesGameObject.GetComponent<Image>();
+			sofaScratchesImage.enabled = true;
 	
-			GameObject book25GameObject = GameObject.Find("sofa_break");
+			GameObject sofaBreakGameObject = GameObject.Find("sofa_break");
 	
-			Image book25Image = book25GameObject.GetComponent<Image>();
-			book25Image.enabled = true;
+			Image sofaBreakImage = sofaBreakGameObject.GetComponent<Image>();
+			sofaBreakImage.enabled = true;
 
-			GameObject book28GameObject = GameObject.Find("grass_long");
+			GameObject grassLongGameObject = GameObject.Find("grass_long");
 	
-			Image book28Image = book28GameObject.GetComponent<Image>();
-			book28Image.enabled = true;
+			Image grassLongImage = grassLongGameObject.GetComponent<Image>();
+			grassLongImage.enabled = true;
 		}
 
 		if (GameManager.gameManager.finalBoss5Defeated)
 		{
-			GameObject book26GameObject = GameObject.Find("toys");
+			GameObject toysGameObject = GameObject.Find("toys");
 	
-			Image book26Image = book26GameObject.GetComponent<Image>();
-			book26Image.enabled = true;
+			Image toysImage = toysGameObject.GetComponent<Image>();
+			toysImage.enabled = true;
 
-			GameObject book26HighlightGameObject = GameObject.Find("toys_highlight");
+			GameObject toysHighlightGameObject = GameObject.Find("toys_highlight");
 	
-			Image book26HighlightImage = book26HighlightGameObject.GetComponent<Image>();
-			book26HighlightImage.enabled = false;
+			Image toysHighlightImage = toysHighlightGameObject.GetComponent<Image>();
+			toysHighlightImage.enabled = false;
 		}
 
 		// 1000 Fishbones
@@ -425,15 +425,15 @@ public class UIManagerScript : MonoBehaviour {
 		// shown on the world map. A total of 999 does not unlock the pinata.
 		if (totalFishbones == 1000)
 		{
-			GameObject book27GameObject = GameObject.Find("pinata");
+			GameObject pinataGameObject = GameObject.Find("pinata");
 	
-			Image book27Image = book27GameObject.GetComponent<Image>();
-			book27Image.enabled = true;
+			Image pinataImage = pinataGameObject.GetComponent<Image>();
+			pinataImage.enabled = true;
 
-			GameObject book27HighlightGameObject = GameObject.Find("pinata_highlight");
+			GameObject pinataHighlightGameObject = GameObject.Find("pinata_highlight");
 	
-			Image book27HighlightImage = book27HighlightGameObject.GetComponent<Image>();
-			book27HighlightImage.enabled = false;
+			Image pinataHighlightImage = pinataHighlightGameObject.GetComponent<Image>();
+			pinataHighlightImage.enabled = false;
 		}
 	}
 
