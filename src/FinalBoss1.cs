@@ -19,7 +19,7 @@ public class FinalBoss1 : MonoBehaviour
 	/// branches below run.
 	/// </summary>
 	public static int crowIdleState = Animator.StringToHash("Base Layer.CrowIdle");
-	public static int crowIAttackState = Animator.StringToHash("Base Layer.CrowAttack");
+	public static int crowAttackState = Animator.StringToHash("Base Layer.CrowAttack");
 	public static int crowBackToIdleState = Animator.StringToHash("Base Layer.CrowBackToIdle");
 	public static int crowToRetreatState = Animator.StringToHash("Base Layer.CrowToRetreat");
 	public static int crowRetreatState = Animator.StringToHash("Base Layer.CrowRetreat");
@@ -81,7 +81,7 @@ public class FinalBoss1 : MonoBehaviour
 			if (idleTime >= timebetweenAttacks) {
 				anim.SetBool ("Attack", true);
 			}
-		} else if (currentBaseState.nameHash == crowIAttackState) {
+		} else if (currentBaseState.nameHash == crowAttackState) {
 			anim.SetBool ("Attack", false);
 			attackTime += Time.deltaTime;
 			Vector2 velocityHit = new Vector2 ();

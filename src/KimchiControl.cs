@@ -191,9 +191,9 @@ public class KimchiControl : MonoBehaviour
 	
 	public bool mainGround=false;
 	
-	private bool oneTime = true;
-	private bool oneTime2 = true;
-	private bool oneTime3 = true;
+	private bool slowMotionPending = true;
+	private bool freeFallPending = true;
+	private bool deathFallPending = true;
 	
 	public void  Start (){
 		anim = GetComponent<Animator>();
@@ -340,10 +340,10 @@ public class KimchiControl : MonoBehaviour
 				// The left hide point is entered facing right, the right one facing left. Within
 				// distToHidePoint the body snaps there at once. Otherwise the approach starts only
 				// when moving toward a point or standing between the two.
-				Vector2 toHidePoint = new Vector2(leftHidePoint.x - transform.position.x, leftHidePoint.y - transform.position.y);
-				Vector2 toHidePoint2 = new Vector2(rightHidePoint.x - transform.position.x, rightHidePoint.y - transform.position.y);
+				Vector2 toLeftHidePoint = new Vector2(leftHidePoint.x - transform.position.x, leftHidePoint.y - transform.position.y);
+				Vector2 toRightHidePoint = new Vector2(rightHidePoint.x - transform.position.x, rightHidePoint.y - transform.position.y);
 				
-				if(Mathf.Abs(toHidePoint.x)<=distToHidePoint){
+				if(Mathf.Abs(toLeftHidePoint.x)<=distToHidePoint){
 					SetPositionX(leftHidePoint.x);
 					SetVelocityX(0);
 					if(!facingRight)Flip();
@@ -353,7 +353,7 @@ public class KimchiControl : MonoBehaviour
 					if(this.shadow) this.shadow.GetComponent<SpriteRenderer>().enabled = false;
 					anim.SetBool("HideEnter",true);
 				}
-				else if(Mathf.Abs(toHidePoint2.x)<=distToHidePoint){
+				else if(Mathf.Abs(toRightHidePoint.x)<=distToHidePoint){
 					SetPositionX(rightHidePoint.x);
 					SetVelocityX(0);
 					if(facingRight)Flip();
@@ -362,7 +362,7 @@ public class KimchiControl : MonoBehaviour
 					anim.SetBool("HideEnter",true);
 				}
 				
-				else if(toHidePoint.x >= 0.01f && facingRight ||  toHidePoint2.x <= 0.01f && !facingRight || toHidePoint.x <= 0.01f && toHidePoint2.x >= 0.01f )
+				else if(toLeftHidePoint.x >= 0.01f && facingRight ||  toRightHidePoint.x <= 0.01f && !facingRight || toLeftHidePoint.x <= 0.01f && toRightHidePoint.x >= 0.01f )
 					anim.SetBool("AproximationEnter",true);
 			}
 			
@@ -548,10 +548,10 @@ public class KimchiControl : MonoBehaviour
 			
 			else  if(hideZone && upButtonPressed == true && !persecuted) {
 
-				Vector2 toHidePoint = new Vector2(leftHidePoint.x - transform.position.x, leftHidePoint.y - transform.position.y);
-				Vector2 toHidePoint2 = new Vector2(rightHidePoint.x - transform.position.x, rightHidePoint.y - transform.position.y);
+				Vector2 toLeftHidePoint = new Vector2(leftHidePoint.x - transform.position.x, leftHidePoint.y - transform.position.y);
+				Vector2 toRightHidePoint = new Vector2(rightHidePoint.x - transform.position.x, rightHidePoint.y - transform.position.y);
 				
-				if(Mathf.Abs(toHidePoint.x)<=distToHidePoint){
+				if(Mathf.Abs(toLeftHidePoint.x)<=distToHidePoint){
 					SetPositionX(leftHidePoint.x);
 					h = 0;
 					SetVelocityX(0);
@@ -560,7 +560,7 @@ public class KimchiControl : MonoBehaviour
 					if(this.shadow) this.shadow.GetComponent<SpriteRenderer>().enabled = false;
 					anim.SetBool("HideEnter",true);
 				}
-				else if(Mathf.Abs(toHidePoint2.x)<=distToHidePoint){
+				else if(Mathf.Abs(toRightHidePoint.x)<=distToHidePoint){
 					SetPositionX(rightHidePoint.x);
 					h = 0;
 					SetVelocityX(0);
@@ -570,7 +570,7 @@ public class KimchiControl : MonoBehaviour
 					anim.SetBool("HideEnter",true);
 				}
 				
-				else if(toHidePoint.x >= 0.01f && facingRight ||  toHidePoint2.x <= 0.01f && !facingRight || toHidePoint.x <= 0.01f && toHidePoint2.x >= 0.01f )
+				else if(toLeftHidePoint.x >= 0.01f && facingRight ||  toRightHidePoint.x <= 0.01f && !facingRight || toLeftHidePoint.x <= 0.01f && toRightHidePoint.x >= 0.01f )
 					anim.SetBool("AproximationEnter",true);
 			}
 			
@@ -846,10 +846,10 @@ public class KimchiControl : MonoBehaviour
 			anim.SetBool("AproximationEnter",false);
 			
 			// Only x distance matters here. Within 0.25 of a hide point the body snaps onto it.
-			Vector2 toHidePoint = new Vector2(leftHidePoint.x - transform.position.x,0);
-			Vector2 toHidePoint2 = new Vector2(rightHidePoint.x - transform.position.x, 0);
+			Vector2 toLeftHidePoint = new Vector2(leftHidePoint.x - transform.position.x,0);
+			Vector2 toRightHidePoint = new Vector2(rightHidePoint.x - transform.position.x, 0);
 			
-			if(Mathf.Abs(toHidePoint.x) <= 0.25f && !persecuted){
+			if(Mathf.Abs(toLeftHidePoint.x) <= 0.25f && !persecuted){
 				
 				SetPositionX(leftHidePoint.x);
 				h = 0;
@@ -859,7 +859,7 @@ public class KimchiControl : MonoBehaviour
 				if(this.shadow) this.shadow.GetComponent<SpriteRenderer>().enabled = false;
 				anim.SetBool("HideEnter",true);
 			}
-			else if (Mathf.Abs(toHidePoint2.x) <= 0.25f && !persecuted){
+			else if (Mathf.Abs(toRightHidePoint.x) <= 0.25f && !persecuted){
 				
 				SetPositionX(rightHidePoint.x);
 				h = 0;
@@ -870,23 +870,23 @@ public class KimchiControl : MonoBehaviour
 				anim.SetBool("HideEnter",true);
 			}
 			else if (upButtonPressed){
-				if(toHidePoint.x >= 0.01f && facingRight && !persecuted){
+				if(toLeftHidePoint.x >= 0.01f && facingRight && !persecuted){
 					h = 0;
 					// Each step moves a fixed fraction of the remaining distance: 4 * 0.02 = 8%.
 					// The approach slows as it closes in and relies on the 0.25 snap to finish.
-					GetComponent<Rigidbody2D>().MovePosition(GetComponent<Rigidbody2D>().position + toHidePoint* hideAproximationSpeed * Time.deltaTime);
+					GetComponent<Rigidbody2D>().MovePosition(GetComponent<Rigidbody2D>().position + toLeftHidePoint* hideAproximationSpeed * Time.deltaTime);
 				}
-				else if(toHidePoint2.x <= 0.1f && !facingRight && !persecuted){
+				else if(toRightHidePoint.x <= 0.1f && !facingRight && !persecuted){
 					h = 0;
-					GetComponent<Rigidbody2D>().MovePosition(GetComponent<Rigidbody2D>().position + toHidePoint2* hideAproximationSpeed * Time.deltaTime);
+					GetComponent<Rigidbody2D>().MovePosition(GetComponent<Rigidbody2D>().position + toRightHidePoint* hideAproximationSpeed * Time.deltaTime);
 				}
 				
-				else if((toHidePoint.x <= 0.01f && toHidePoint2.x >= 0.01f) && !persecuted){
+				else if((toLeftHidePoint.x <= 0.01f && toRightHidePoint.x >= 0.01f) && !persecuted){
 					h = 0;
 					if(facingRight)		
-						GetComponent<Rigidbody2D>().MovePosition(GetComponent<Rigidbody2D>().position + toHidePoint2* hideAproximationSpeed * Time.deltaTime);
+						GetComponent<Rigidbody2D>().MovePosition(GetComponent<Rigidbody2D>().position + toRightHidePoint* hideAproximationSpeed * Time.deltaTime);
 					else
-						GetComponent<Rigidbody2D>().MovePosition(GetComponent<Rigidbody2D>().position + toHidePoint* hideAproximationSpeed * Time.deltaTime);
+						GetComponent<Rigidbody2D>().MovePosition(GetComponent<Rigidbody2D>().position + toLeftHidePoint* hideAproximationSpeed * Time.deltaTime);
 				}
 				
 			}
@@ -1169,14 +1169,14 @@ public class KimchiControl : MonoBehaviour
 			
 			SetVelocityX(0);
 			
-			if(oneTime){
+			if(slowMotionPending){
 				// The fixed step is scaled together with timeScale. Physics then still runs every
 				// 0.02 real seconds: 0.1 * 0.02 = 0.002 game seconds per step.
 				Time.timeScale = slowMotionSpeed;
 				Time.fixedDeltaTime = slowMotionSpeed * 0.02f;
 				
 				backgroundMusic.GetComponent<BackgroundMusic>().factor = 0.7f;
-				oneTime = false;
+				slowMotionPending = false;
 			}
 			
 			// This uses Time.deltaTime from inside the physics step, which is the scaled fixed
@@ -1186,13 +1186,13 @@ public class KimchiControl : MonoBehaviour
 			
 			// KimchiHealth.FreeFall is called at most once per fall, on touching ground or after
 			// the 0.2 timer, whichever comes first.
-			if(grounded && oneTime2){
+			if(grounded && freeFallPending){
 				GetComponent<KimchiHealth>().FreeFall();
-				oneTime2 = false;
+				freeFallPending = false;
 			}
-			else if(freeFallTime > 0.2f && oneTime2){
+			else if(freeFallTime > 0.2f && freeFallPending){
 				GetComponent<KimchiHealth>().FreeFall();
-				oneTime2 = false;
+				freeFallPending = false;
 			}
 			
 		}
@@ -1327,9 +1327,9 @@ public class KimchiControl : MonoBehaviour
 			// FreeFall is called here only if all three flags are still set, that is only when the
 			// free-fall state never ran. A death after a free fall therefore does not report it
 			// twice.
-			if(oneTime3 && oneTime && oneTime2){
+			if(deathFallPending && slowMotionPending && freeFallPending){
 				GetComponent<KimchiHealth>().FreeFall();
-				oneTime3 = false;
+				deathFallPending = false;
 			}
 			
 			
