@@ -154,11 +154,11 @@ public class Chihuahua : Enemy {
 	        // Freezes the hero: input is off and a zero move is sent each step while barking.
 	        player.GetComponent<KimchiUserInput>().enabled = false;
 			player.GetComponent<KimchiControl>().Move (0, 0, false, false, false, false, false, false, false, 0);
-			KimchiControl health = player.GetComponent<KimchiControl>();
+			KimchiControl control = player.GetComponent<KimchiControl>();
 	        // Turns to face the hero when both look the same way and the hero is behind, unless
 	        // the hero is boxed.
-	        if ((health.facingRight && facingRight && health.currentBaseState.nameHash != KimchiControl.boxedState && (transform.position.x - player.transform.position.x) > 0) ||
-	            (!health.facingRight && !facingRight && health.currentBaseState.nameHash != KimchiControl.boxedState && (transform.position.x - player.transform.position.x) < 0)){
+	        if ((control.facingRight && facingRight && control.currentBaseState.nameHash != KimchiControl.boxedState && (transform.position.x - player.transform.position.x) > 0) ||
+	            (!control.facingRight && !facingRight && control.currentBaseState.nameHash != KimchiControl.boxedState && (transform.position.x - player.transform.position.x) < 0)){
 	            Flip ();
 	        }   
 		}

@@ -58,10 +58,10 @@ public class DobermanAI : MonoBehaviour
 			anim.SetBool("Walk", false);
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
 			
-			float h = wayPoints [currentWayPoint].position.x - transform.position.x;
+			float xDistanceToWaypoint = wayPoints [currentWayPoint].position.x - transform.position.x;
 			// Only x is replaced, so gravity keeps its y. Mathf.Sign returns 1 for zero, so a dog
 			// exactly on the waypoint moves right.
-			v.x = Mathf.Sign (h) * patrolSpeed;
+			v.x = Mathf.Sign (xDistanceToWaypoint) * patrolSpeed;
 			GetComponent<Rigidbody2D>().velocity = v;
 
 			if (bark == true) {
@@ -74,7 +74,7 @@ public class DobermanAI : MonoBehaviour
 					anim.SetBool("Run", true);
 			}
 			
-			if (Mathf.Abs (h) < .1f) {
+			if (Mathf.Abs (xDistanceToWaypoint) < .1f) {
 				currentWayPoint ++;
 				if (currentWayPoint >= wayPoints.Length) {
 					currentWayPoint = 0;
@@ -102,9 +102,9 @@ public class DobermanAI : MonoBehaviour
 			anim.SetBool ("Stunt", false);
 			player.GetComponent<KimchiControl>().persecuted = true;
 
-			float h = Mathf.Sign (player.transform.position.x - transform.position.x);
+			float direction = Mathf.Sign (player.transform.position.x - transform.position.x);
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
-			v.x = h * chaseSpeed;
+			v.x = direction * chaseSpeed;
 			GetComponent<Rigidbody2D>().velocity = v;
 			if (bark == true) {
 				anim.SetBool("Bark", true);

@@ -46,10 +46,10 @@ public class DogAI : MonoBehaviour
 			
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
 			
-			float h = wayPoints [currentWayPoint].position.x - transform.position.x;
+			float xDistanceToWaypoint = wayPoints [currentWayPoint].position.x - transform.position.x;
 			RaycastHit2D hit = Physics2D.Linecast (transform.position, lineOfSight.position, layerMask);
 			
-			v.x = Mathf.Sign (h) * patrolVel;
+			v.x = Mathf.Sign (xDistanceToWaypoint) * patrolVel;
 			GetComponent<Rigidbody2D>().velocity = v;
 			
 			// Contact turns the dog round and barks, ahead of sight and waypoint checks.
@@ -59,7 +59,7 @@ public class DogAI : MonoBehaviour
 			} else if (hit.collider != null) {
 				if (hit.collider.gameObject.tag == "Player")
 					anim.SetBool ("Run", true);
-			} else if (Mathf.Abs (h) < 1) {	
+			} else if (Mathf.Abs (xDistanceToWaypoint) < 1) {	
 				currentWayPoint++;
 				if (currentWayPoint >= wayPoints.Length) {
 					currentWayPoint = 0;
@@ -75,8 +75,8 @@ public class DogAI : MonoBehaviour
 			
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
 			RaycastHit2D hit = Physics2D.Linecast (transform.position, lineOfSight.position, layerMask);
-			float h = player.transform.position.x - transform.position.x;
-			v.x = Mathf.Sign (h) * chaseVel;
+			float xDistanceToPlayer = player.transform.position.x - transform.position.x;
+			v.x = Mathf.Sign (xDistanceToPlayer) * chaseVel;
 			GetComponent<Rigidbody2D>().velocity = v;
 			
 			

@@ -51,8 +51,8 @@ public class DogBackup : MonoBehaviour
 			anim.SetBool("Walk", false);
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
 			
-			float h = wayPoints [currentWayPoint].position.x - transform.position.x;
-			v.x = Mathf.Sign (h) * patrolSpeed;
+			float xDistanceToWaypoint = wayPoints [currentWayPoint].position.x - transform.position.x;
+			v.x = Mathf.Sign (xDistanceToWaypoint) * patrolSpeed;
 			GetComponent<Rigidbody2D>().velocity = v;
 
 			if (bark == true) {
@@ -61,11 +61,11 @@ public class DogBackup : MonoBehaviour
 				Debug.Log("hit.collider.gameObject: " + hit.collider.gameObject.name);
 				if (hit.collider.gameObject.tag == "Player")
 					anim.SetBool("Run", true);
-			} else if (Mathf.Abs (h) < 1) {
+			} else if (Mathf.Abs (xDistanceToWaypoint) < 1) {
 				Debug.Log ("eeeeyyyyyyyyyyyyyyyyyyyyyyyyyyyyyyyyyyy22222222222222");
 				// Flip when arriving at waypoint 1 facing left or waypoint 0 facing right, before
 				// the index advances.
-				if ((h < .1f && facingRight == false && currentWayPoint == 1) || (h > .1f && facingRight == true && currentWayPoint == 0))
+				if ((xDistanceToWaypoint < .1f && facingRight == false && currentWayPoint == 1) || (xDistanceToWaypoint > .1f && facingRight == true && currentWayPoint == 0))
 					Flip ();
 				currentWayPoint++;
 				if (currentWayPoint >= wayPoints.Length) {
@@ -78,9 +78,9 @@ public class DogBackup : MonoBehaviour
 			anim.SetBool ("Run", false);
 			player.GetComponent<KimchiControl>().persecuted = true;
 			
-			float h = Mathf.Sign (player.transform.position.x - transform.position.x);
+			float direction = Mathf.Sign (player.transform.position.x - transform.position.x);
 			Vector2 v = GetComponent<Rigidbody2D>().velocity;
-			v.x = h * chaseSpeed;
+			v.x = direction * chaseSpeed;
 			GetComponent<Rigidbody2D>().velocity = v;
 			Debug.Log("distance" + Mathf.Abs (player.transform.position.x - transform.position.x));
 			Debug.Log("kimchi state: " + player.GetComponent<KimchiControl>().currentBaseState);
