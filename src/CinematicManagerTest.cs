@@ -10,5 +10,4 @@ public class CinematicManagerTest : MonoBehaviour{
 	public virtual void  Update (){
 	}
 	
-	public virtual void Main (){}
 }

@@ -60,6 +60,5 @@ public class CultureSelect : MonoBehaviour{
 		frenchButton.Select ();
 	}
 
-	public virtual void Main (){}
 
 }

@@ -27,5 +27,4 @@ public class ElevatorParallax : MonoBehaviour{
 	
 	
 	
-	public virtual void Main (){}
 }

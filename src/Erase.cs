@@ -28,5 +28,4 @@ public class Erase : MonoBehaviour{
 		}
 	}
 	
-	public virtual void Main (){}
 }

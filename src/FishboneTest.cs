@@ -32,5 +32,4 @@ public class FishboneTest : MonoBehaviour{
 		Application.LoadLevel ("FishboneTest");
 	}
 
-	public virtual void Main (){}
 }

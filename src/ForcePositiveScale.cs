@@ -15,5 +15,4 @@ public class ForcePositiveScale : MonoBehaviour{
 	}
 	
 	
-	public virtual void Main (){}
 }

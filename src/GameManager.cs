@@ -358,5 +358,4 @@ public class GameManager : MonoBehaviour
 			boxedInLevel = true;
 	}
 
-	public virtual void Main () {}
 }

@@ -15,5 +15,4 @@ public class LevelClearedTrigger : MonoBehaviour{
 
 
 
-	public virtual void Main (){}
 }

@@ -13,5 +13,4 @@ public class LivesManager: MonoBehaviour {
 	public virtual void Update () {
 		text.text = "x " + GameManager.gameManager.lives;
 	}
-	public virtual void Main () {}
 }

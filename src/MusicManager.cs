@@ -3,5 +3,4 @@ using UnityEngine;
 [System.Serializable]
 public class MusicManager : MonoBehaviour {
 
-	public virtual void Main () {}
 }

@@ -45,5 +45,4 @@ public class NPCDialogManager : MonoBehaviour {
 		}
 	}
 
-	public virtual void Main () {}
 }

@@ -75,5 +75,4 @@ public class NPCDialogManager_v2 : MonoBehaviour {
 		}
 	}
 
-	public virtual void Main () {}
 }

@@ -86,5 +86,4 @@ public class PauseManager : MonoBehaviour {
 		this.GetComponent<AudioSource>().PlayOneShot(this.selectFX);
 	}
 
-	public virtual void Main () {}
 }

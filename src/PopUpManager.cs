@@ -25,5 +25,4 @@ public class PopUpManager : MonoBehaviour {
 		}
 	}
 
-	public virtual void Main () {}
 }

@@ -38,5 +38,4 @@ public class RetryPianoGameManager : MonoBehaviour {
 		this.GetComponent<AudioSource>().PlayOneShot(this.selectFX);
 	}
 
-	public virtual void Main () {}
 }

@@ -75,5 +75,4 @@ public class SecretPassage1Exit : MonoBehaviour{
 	}
 
 
-	public virtual void Main (){}
 }

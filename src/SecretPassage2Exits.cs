@@ -74,5 +74,4 @@ public class SecretPassage2Exits : MonoBehaviour{
 	}
 
 
-	public virtual void Main (){}
 }

@@ -17,6 +17,5 @@ public class SetInLiftParam : MonoBehaviour{
 			other.gameObject.GetComponent<KimchiControl>().anim.SetBool("InLift", false);
 	}
 
-	public virtual void Main (){}
 
 }

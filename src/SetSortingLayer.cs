@@ -15,5 +15,4 @@ public class SetSortingLayer : MonoBehaviour{
 		
 	}
 
-	public virtual void Main (){}
 }

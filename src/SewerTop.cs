@@ -24,6 +24,5 @@ public class SewerTop : MonoBehaviour{
 		}
 	}
 
-	public virtual void Main (){}
 
 }

@@ -37,6 +37,5 @@ public class ShadowHeight : MonoBehaviour{
 		}
 	}
 
-	public virtual void Main (){}
 
 }

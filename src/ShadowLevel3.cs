@@ -35,5 +35,4 @@ public class ShadowLevel3 : MonoBehaviour{
 		spriteRenderer.color = new Color(0, 0, 0, alpha/255);
 	}
 
-	public virtual void Main (){}
 }

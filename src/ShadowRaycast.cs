@@ -59,5 +59,4 @@ public class ShadowRaycast : MonoBehaviour{
 			shadow_ground.SetActive (false);
 	}
 
-	public virtual void Main (){}
 }

@@ -18,5 +18,4 @@ public class ShadowStartScreen : MonoBehaviour{
 		spriteRenderer.sprite = player.GetComponent<SpriteRenderer>().sprite;
 	}
 
-	public virtual void Main (){}
 }

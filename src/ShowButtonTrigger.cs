@@ -24,5 +24,4 @@ public class ShowButtonTrigger : MonoBehaviour{
 			button.enabled = false;
 	}
 
-	public virtual void Main (){}
 }

@@ -61,5 +61,4 @@ public class ShowControllerButton : MonoBehaviour{
 		return joysticks.Length > 0 && joysticks[0] == "XBOX 360 For Windows (Controller)";
 	}
 
-	public virtual void Main (){}
 }

@@ -93,6 +93,5 @@ public class ShowControllerPiano : MonoBehaviour{
 		return joysticks.Length > 0 && joysticks[0] == "XBOX 360 For Windows (Controller)";
 	}
 
-	public virtual void Main (){}
 
 }

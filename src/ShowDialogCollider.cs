@@ -9,5 +9,4 @@ public class ShowDialogCollider : MonoBehaviour{
 		npcDialogManager.ShowDialog();
 	}
 
-	public virtual void Main (){}
 }

@@ -21,5 +21,4 @@ public class ShowPanel : MonoBehaviour{
 			canvas.enabled = false;
 	}
 
-	public virtual void Main (){}
 }

@@ -21,5 +21,4 @@ public class ShowTalkPanel : MonoBehaviour{
 			canvas.enabled = false;
 	}
 
-	public virtual void Main (){}
 }

@@ -85,5 +85,4 @@ public class SmoothCameraTest : MonoBehaviour{
 		}
 	}
 
-	public virtual void Main (){}
 }

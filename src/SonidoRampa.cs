@@ -20,5 +20,4 @@ public class SonidoRampa : MonoBehaviour{
 			GetComponent<AudioSource>().Stop();
 	}
 
-	public virtual void Main (){}
 }

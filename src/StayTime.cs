@@ -47,5 +47,4 @@ public class StayTime : MonoBehaviour{
 		Destroy(this.gameObject);
 	}
 
-	public virtual void Main (){}
 }

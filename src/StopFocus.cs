@@ -16,5 +16,4 @@ public class StopFocus : MonoBehaviour{
 		}
 	}
 
-	public virtual void Main (){}
 }

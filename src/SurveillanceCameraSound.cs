@@ -25,5 +25,4 @@ public class SurveillanceCameraSound : MonoBehaviour{
 
 	}
 
-	public virtual void Main (){}
 }
